@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Only holds a TrackManager reference.
+/// </summary>
+public class SpawnTerrain : MonoBehaviour 
+{
+	public TrackManager manager;
+	
+}

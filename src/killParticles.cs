@@ -1,0 +1,35 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Removes this object TimeToKill seconds after it starts.
+/// </summary>
+public class killParticles : MonoBehaviour {
+
+    public float TimeToKill;
+
+    public bool UsePooling;
+
+	// Use this for initialization
+	void Start () {
+        StartCoroutine("kill");
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+    IEnumerator kill() {
+        yield return new WaitForSeconds(TimeToKill);
+        // The flag picks between Destroy and giving the object back to the pool.
+        if (UsePooling)
+        {
+            Destroy(this.gameObject);
+        }
+        else {
+            HyperPoolingSystem.Instance.RemoveItem(this.gameObject);
+        }
+        
+    }
+}
