@@ -317,8 +317,9 @@ public class InventorySystem : MonoBehaviour {
 		CurrentItemCost = items.CurrentItemCost;
 		CostItemInc = items.CostItemInc;
 		ItemChance = items.ItemChance;
-			// Rebuilds the ID to index map from the loaded armors. Add throws on duplicate IDs, or
-			// if the table already holds an ID, because it is never cleared first.
+			// Rebuilds the ID to index map from the loaded armors. Add throws on duplicate IDs; the
+			// loaded table is cleared first, as it comes back holding the saved IDs.
+			ArmorSets.Clear();
 			for(int x = 0; x < AllArmors.Length; x++)
 			{
 				ArmorSets.Add(AllArmors[x].ID,x);

@@ -389,7 +389,7 @@ public class ShopScripts : MonoBehaviour
 	public void Change()
 	{
 		inUI = false;
-		ChangeScreen.Change(0); //main menu
+		ScreenManager.Switch(0); //main menu
 	}
 
 	public void MoreGold()

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Prime31;
 
 /// <summary>
 /// Picks the store icon sprite shown on this object's Image each time it is enabled.

@@ -1,0 +1,9 @@
+public enum CurrentState {
+	Inactive,
+	Setup,
+	PreRun,
+	Run,
+	Hit,
+	Dead,
+	Paused
+}

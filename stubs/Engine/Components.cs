@@ -1,0 +1,247 @@
+// Stand-in for the engine's built-in components and assets: they hold their data; no renderer, no
+// physics (raycasts hit nothing), no animation graphs. AudioSource prints the clips it starts and stops.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class AudioClip : Object
+	{
+		public float length = 1;
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+		{
+			return new AudioClip { name = name, length = (float)lengthSamples / frequency };
+		}
+		public bool LoadAudioData() { return true; }
+	}
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1;
+		public float pitch = 1;
+		public bool loop;
+		public bool playOnAwake = true;
+		public bool mute;
+		[NonSerialized] bool playing, paused;
+		[NonSerialized] double startedAt, pausedAt;
+
+		public bool isPlaying
+		{
+			get { return playing && !paused && clip != null && (loop || Time.realtime - startedAt < clip.length); }
+		}
+		public float time { get { return clip == null ? 0 : (float)((Time.realtime - startedAt) % Math.Max(clip.length, 1e-3f)); } }
+		public void Play()
+		{
+			if (clip == null) return;
+			playing = true;
+			paused = false;
+			startedAt = Time.realtime;
+			EngineHost.Print("Audio: " + name + " plays " + clip.name + (loop ? " (loop)" : "") + " at volume " + volume.ToString("0.##"));
+		}
+		public void Stop()
+		{
+			if (playing && clip != null) EngineHost.Print("Audio: " + name + " stops " + clip.name);
+			playing = paused = false;
+		}
+		public void Pause()
+		{
+			if (!playing || paused) return;
+			paused = true;
+			pausedAt = Time.realtime;
+		}
+		public void UnPause()
+		{
+			if (!paused) return;
+			paused = false;
+			startedAt += Time.realtime - pausedAt;
+		}
+		public void PlayOneShot(AudioClip c) { if (c != null) EngineHost.Print("Audio: " + name + " plays " + c.name + " once"); }
+	}
+
+	/// <summary>Keeps its parameters; a trigger stays set until ResetTrigger. Runs no graph.</summary>
+	public class Animator : Behaviour
+	{
+		[NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+		[NonSerialized] public string lastPlayed;
+		public float speed = 1;
+		public void SetTrigger(string name) { parameters[name] = true; }
+		public void ResetTrigger(string name) { parameters[name] = false; }
+		public void SetBool(string name, bool value) { parameters[name] = value; }
+		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
+		public void SetInteger(string name, int value) { parameters[name] = value; }
+		public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
+		public void SetFloat(string name, float value) { parameters[name] = value; }
+		public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0; }
+		public void Play(string state) { lastPlayed = state; }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo(); }
+	}
+
+	public struct AnimatorStateInfo
+	{
+		public float normalizedTime;
+		public bool IsName(string name) { return false; }
+	}
+
+	public abstract class StateMachineBehaviour : ScriptableObject
+	{
+		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+	}
+
+	public class Camera : Behaviour
+	{
+		public float orthographicSize = 5;
+		public Color backgroundColor = Color.black;
+		public static Camera main
+		{
+			get
+			{
+				GameObject g = GameObject.FindGameObjectWithTag("MainCamera");
+				return g == null ? null : g.GetComponent<Camera>();
+			}
+		}
+	}
+
+	public class Texture2D : Object
+	{
+		public int width, height;
+		[NonSerialized] internal byte[] data;
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public bool LoadImage(byte[] bytes)
+		{
+			data = bytes;
+			if (bytes != null && bytes.Length > 24 && bytes[1] == 'P' && bytes[2] == 'N' && bytes[3] == 'G')
+			{
+				width = bytes[16] << 24 | bytes[17] << 16 | bytes[18] << 8 | bytes[19];
+				height = bytes[20] << 24 | bytes[21] << 16 | bytes[22] << 8 | bytes[23];
+				return true;
+			}
+			return false;
+		}
+		public byte[] EncodeToPNG() { return data ?? new byte[0]; }
+	}
+
+	public class Sprite : Object
+	{
+		public Texture2D texture;
+		public Rect rect;
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, name = texture == null ? "" : texture.name }; }
+	}
+
+	public class Material : Object
+	{
+		public Color color = Color.white;
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		public Material sharedMaterial;
+		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
+		public int sortingOrder;
+	}
+
+	public class SpriteRenderer : Renderer
+	{
+		public Sprite sprite;
+		public Color color = Color.white;
+		public bool flipX;
+	}
+
+	public class MeshRenderer : Renderer { }
+
+	public class Mesh : Object
+	{
+		public Vector3[] vertices = new Vector3[0];
+		public int[] triangles = new int[0];
+		public Vector2[] uv = new Vector2[0];
+		public void RecalculateNormals() { }
+		public void RecalculateBounds() { }
+	}
+
+	public class MeshFilter : Component
+	{
+		public Mesh sharedMesh;
+		public Mesh mesh { get { return sharedMesh ?? (sharedMesh = new Mesh()); } set { sharedMesh = value; } }
+	}
+
+	public class ParticleSystem : Component
+	{
+		[NonSerialized] bool playing;
+		public bool enableEmission = true;
+		public bool isPlaying { get { return playing; } }
+		public void Play() { playing = true; }
+		public void Stop() { playing = false; }
+	}
+
+	public enum ForceMode2D { Force, Impulse }
+
+	public class Rigidbody2D : Component
+	{
+		public Vector2 velocity;
+		public float angularVelocity;
+		public bool isKinematic;
+		public float mass = 1;
+		public float gravityScale = 1;
+		public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
+		public void AddForce(Vector2 force, ForceMode2D mode)
+		{
+			velocity += force / mass * (mode == ForceMode2D.Impulse ? 1 : Time.deltaTime);
+		}
+		public void AddTorque(float torque) { angularVelocity += torque / mass; }
+	}
+
+	public class Collider2D : Behaviour
+	{
+		public bool isTrigger;
+		public Vector2 offset;
+	}
+	public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; }
+	public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
+	public class PolygonCollider2D : Collider2D { public Vector2[] points = new Vector2[0]; }
+
+	public struct RaycastHit2D
+	{
+		public Collider2D collider;
+		public Vector2 point, normal;
+		public float distance;
+		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
+	}
+
+	public struct LayerMask
+	{
+		public int value;
+		static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
+		public static implicit operator int(LayerMask m) { return m.value; }
+		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
+		public static int NameToLayer(string name)
+		{
+			int i = names.IndexOf(name);
+			if (i >= 0) return i;
+			names.Add(name);
+			return names.Count - 1;
+		}
+		public static int GetMask(params string[] layerNames)
+		{
+			int mask = 0;
+			foreach (string n in layerNames) mask |= 1 << NameToLayer(n);
+			return mask;
+		}
+	}
+
+	/// <summary>No physics here: queries find nothing.</summary>
+	public static class Physics2D
+	{
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) { return new RaycastHit2D(); }
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return new RaycastHit2D(); }
+		public static void IgnoreLayerCollision(int layer1, int layer2) { }
+	}
+
+	public static class Gizmos
+	{
+		public static Color color;
+		public static void DrawSphere(Vector3 center, float radius) { }
+	}
+}
