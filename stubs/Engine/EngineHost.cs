@@ -145,7 +145,8 @@ namespace UnityEngine
 				if (g.activeInHierarchy && !mb.awoken)
 				{
 					mb.awoken = true;
-					behaviours.Add(mb);
+					int at = behaviours.FindLastIndex(b => b.instanceId < mb.instanceId);
+					behaviours.Insert(at + 1, mb);
 					CallMethod(mb, "Awake", null, false);
 				}
 				bool on = g.activeInHierarchy && mb.enabled && !mb.destroyed;
@@ -556,6 +557,7 @@ namespace UnityEngine
 			if (t == null) return null;
 			var o = ScriptableObject.CreateInstance(t);
 			Newtonsoft.Json.JsonConvert.PopulateObject(File.ReadAllText(file), o);
+			RegisterAsset(path, o);
 			return o;
 		}
 	}
