@@ -16,7 +16,7 @@ public static class Start
 		EngineHost.BuildScene(0);
 		for (int i = 0; i < LoadingLimit / EngineHost.FrameSeconds && !GameScene.Built; i++) EngineHost.Frame();
 		if (!GameScene.Built) Debug.LogError("The game scene did not load");
-		// the game scene's Start calls
-		EngineHost.Frame();
+		// the game scene's first second: its Start calls and a first launch's saves, one file a frame
+		EngineHost.Frames(1);
 	}
 }

@@ -61,7 +61,7 @@ namespace UnityEngine
 		/// <summary>Forgets every object, asset, scene and time: a fresh engine (for tests).</summary>
 		public static void Reset()
 		{
-			foreach (GameObject g in roots.ToArray()) MarkDestroyed(g);
+			foreach (GameObject g in roots.ToArray()) DestroyNow(g);
 			roots.Clear(); behaviours.Clear(); coroutines.Clear(); scheduled.Clear(); destroyQueue.Clear();
 			scenes.Clear(); assets.Clear(); Lines.Clear();
 			loading = null; pendingLevel = -1; FrameCount = 0; AssetMode = false;
@@ -330,12 +330,6 @@ namespace UnityEngine
 				behaviours.Remove(mb);
 			}
 			c.destroyed = true;
-		}
-		static void MarkDestroyed(GameObject g)
-		{
-			foreach (Transform c in g.transform.children) MarkDestroyed(c.gameObject);
-			foreach (Component c in g.components) c.destroyed = true;
-			g.destroyed = true;
 		}
 
 		/// <summary>Quits as the engine does: OnApplicationQuit on every behaviour.</summary>
