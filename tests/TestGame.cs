@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>Launches the start's own scenes on a fresh engine, in a data folder of the test's own.</summary>
+public sealed class TestGame : IDisposable
+{
+	public readonly string Dir;
+	public Commands Commands;
+
+	public TestGame()
+	{
+		Dir = Directory.CreateTempSubdirectory().FullName;
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Dir);
+		Launch();
+	}
+
+	/// <summary>Starts the program again on the same data folder.</summary>
+	public void Launch()
+	{
+		GameWebServer.Stop();
+		EngineHost.Reset();
+		EngineHost.Echo = false;
+		GameScene.Built = false;
+		Start.Boot();
+		Commands = new Commands();
+	}
+
+	public void Run(params string[] lines)
+	{
+		foreach (string line in lines) Commands.Run(line);
+	}
+
+	public void Dispose()
+	{
+		GameWebServer.Stop();
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
+	}
+}
