@@ -191,6 +191,20 @@ namespace UnityEngine
 			velocity += force / mass * (mode == ForceMode2D.Impulse ? 1 : Time.deltaTime);
 		}
 		public void AddTorque(float torque) { angularVelocity += torque / mass; }
+
+		// A scene body that is not kinematic falls under Physics2D.gravity and moves by its velocity each frame.
+		internal static readonly List<Rigidbody2D> all = new List<Rigidbody2D>();
+		public Rigidbody2D() { all.Add(this); }
+		internal static void Step(float dt)
+		{
+			all.RemoveAll(b => b.destroyed);
+			foreach (Rigidbody2D b in all.ToArray())
+				if (!b.isKinematic && b.owner != null && b.owner.inScene && b.owner.activeInHierarchy)
+				{
+					b.velocity += Physics2D.gravity * b.gravityScale * dt;
+					b.transform.position += (Vector3)(b.velocity * dt);
+				}
+		}
 	}
 
 	public class Collider2D : Behaviour
@@ -234,6 +248,7 @@ namespace UnityEngine
 	/// <summary>No physics here: queries find nothing.</summary>
 	public static class Physics2D
 	{
+		public static Vector2 gravity = new Vector2(0, -9.81f);
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) { return new RaycastHit2D(); }
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return new RaycastHit2D(); }
 		public static void IgnoreLayerCollision(int layer1, int layer2) { }

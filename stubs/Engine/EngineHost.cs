@@ -69,6 +69,7 @@ namespace UnityEngine
 			Input.Reset();
 			PlayerPrefs.Reset();
 			PlayMakerGlobals.Reset();
+			Rigidbody2D.all.Clear();
 		}
 
 		public static void RegisterScene(int index, Action build) { scenes[index] = build; }
@@ -186,6 +187,7 @@ namespace UnityEngine
 					object r = CallMethod(mb, "Start", null, false);
 					if (r is IEnumerator e) StartCoroutine(mb, e, "Start");
 				}
+			Rigidbody2D.Step(Time.deltaTime);
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 				if (IsOn(mb) && mb.started) CallMethod(mb, "Update", null, false);
 			foreach (Coroutine co in coroutines.ToArray())
