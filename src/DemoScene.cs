@@ -61,6 +61,7 @@ public class DemoScene : MonoBehaviour
         GamePlayManager.MoveCharacters += moveCharacters;
         GamePlayManager.ResetCharacter += reset;
         ActiveRunData.OnStartRun += checkforrun;
+        GamePlayManager.ChangeAnim += ChangeAnimation;
     }
 
     private void OnDisable()
@@ -68,6 +69,7 @@ public class DemoScene : MonoBehaviour
         GamePlayManager.MoveCharacters -= moveCharacters;
         GamePlayManager.ResetCharacter -= reset;
         ActiveRunData.OnStartRun -= checkforrun;
+        GamePlayManager.ChangeAnim -= ChangeAnimation;
     }
 
     /**

@@ -340,10 +340,7 @@ public class TrackManagment : MonoBehaviour
 				Destroy(destroylist[i]);
 			}
 		}
-		// PastEnemies now shares the list object that is cleared next, so it ends empty; the fresh
-		// list is only given to CurrentEnemies.
 		PastEnemies = CurrentEnemies;
-		CurrentEnemies.Clear();
 		CurrentEnemies = new List<GameObject>();
 	}
 
