@@ -50,7 +50,6 @@ public static partial class Assets
 		Prefab("Characters/Pets/DaimyoPet", typeof(PetController), typeof(Animator));
 		Pool = new List<HyperPoolingSystem.HPItem>
 		{
-			new HyperPoolingSystem.HPItem { Prefab = new GameObject("HitEffect", typeof(ParticleSystem), typeof(HyperRemoveObject)), SpawnCount = 3 },
 		};
 	}
 

@@ -170,6 +170,11 @@ public class Commands
 		if (type == typeof(string)) return arg;
 		if (type == typeof(bool)) return bool.Parse(arg);
 		if (type.IsEnum) return Enum.Parse(type, arg);
+		if (type == typeof(Vector3))
+		{
+			float[] v = arg.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+			return new Vector3(v[0], v[1], v[2]);
+		}
 		if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 		{
 			GameObject g = EngineHost.SceneObjects().FirstOrDefault(x => x.name == arg);
