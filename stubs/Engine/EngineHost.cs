@@ -70,6 +70,7 @@ namespace UnityEngine
 			PlayerPrefs.Reset();
 			PlayMakerGlobals.Reset();
 			Rigidbody2D.all.Clear();
+			FB.Reset();
 		}
 
 		public static void RegisterScene(int index, Action build) { scenes[index] = build; }
