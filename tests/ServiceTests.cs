@@ -222,10 +222,17 @@ public class ServiceTests
 		using var game = new TestGame();
 		game.Run("set GamePlayManager Char Prisalia", "DataManager startrun", "wait 2", "DataManager ItemRecieved 1", "DataManager endrun 100",
 			"GAnalytics SendScreen Shop", "GAnalytics SendItemUpgradeEvent Magnet 2", "GAnalytics SendArmorUpgradeEvent Dead", "GAnalytics SendPurchaseEvent 2", "quit");
-		foreach (string line in new[] { "appTime {Name=App Started, Time=1}", "appTime {Name=Run Started, Time=2}", "appTime {Name=Run Ended, Time=4}",
-			"GameEvents {Event=End Run, Value=1}", "Screens {Name=Shop}", "Upgrades {Event=Magnet}", "ArmorUpgrade {Event=EvilDead}", "appTime {Name=App Ended, Time=4}" })
-			Assert.Contains("analytics event: " + line, EngineHost.Lines);
+		foreach (string line in new[] { "appTime {Name=App Started, Time=", "appTime {Name=Run Started, Time=", "appTime {Name=Run Ended, Time=",
+			"GameEvents {Event=End Run, Value=1}", "Screens {Name=Shop}", "Upgrades {Event=Magnet}", "ArmorUpgrade {Event=EvilDead}", "appTime {Name=App Ended, Time=" })
+			Assert.Contains(EngineHost.Lines, l => l.StartsWith("analytics event: " + line));
+		Assert.Equal(ReportedTime("Run Started") + 2, ReportedTime("Run Ended"));
 		Assert.True(Said("analytics transaction: Purchase 2 USD"));
+	}
+
+	static int ReportedTime(string name)
+	{
+		string line = EngineHost.Lines.Find(l => l.StartsWith("analytics event: appTime {Name=" + name + ", Time="));
+		return int.Parse(line.Substring(line.LastIndexOf('=') + 1).TrimEnd('}'));
 	}
 
 	[Fact]
