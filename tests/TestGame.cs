@@ -40,5 +40,6 @@ public sealed class TestGame : IDisposable
 		GameWebServer.Stop();
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
 		Environment.SetEnvironmentVariable("GAME_WEB", null);
+		Directory.Delete(Dir, true);
 	}
 }
