@@ -92,6 +92,18 @@ namespace Unibill
 		static readonly List<PurchasableItem> items = new List<PurchasableItem>();
 		static readonly Dictionary<string, int> counts = new Dictionary<string, int>();
 
+		// A new start: no listeners, products or purchases.
+		internal static void Reset()
+		{
+			onBillerReady = null;
+			onTransactionsRestored = null;
+			onPurchaseFailed = null;
+			onPurchaseCompleteEvent = null;
+			onPurchaseDeferred = null;
+			items.Clear();
+			counts.Clear();
+		}
+
 		public static PurchasableItem[] AllPurchasableItems
 		{
 			get { return items.ToArray(); }

@@ -35,7 +35,21 @@ namespace UnityEngine.UI
 
 	public class Toggle : Selectable
 	{
-		public bool isOn;
+		bool on;
+		/// <summary>The scene's listeners, called with the new value each time isOn changes.</summary>
+		public System.Action<bool> onValueChanged;
+		public bool isOn
+		{
+			get { return on; }
+			set
+			{
+				if (on == value) return;
+				on = value;
+				if (onValueChanged != null) onValueChanged(value);
+			}
+		}
+		/// <summary>The player's tap: flips isOn.</summary>
+		public void Click() { isOn = !isOn; }
 	}
 
 	public class ScrollRect : Behaviour
