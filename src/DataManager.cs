@@ -414,6 +414,7 @@ public class DataManager : MonoBehaviour
 		
 		yield return null;
 		ES2.Save(o, "Options.jo");
+		OptionsManager.Instance.LoadOptions(o);
 		
 		yield return null;
 		ES2.Save(LootItems.Instance.ReturnCollection(), "Loot.jo");

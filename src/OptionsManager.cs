@@ -53,10 +53,10 @@ public class OptionsManager : MonoBehaviour
 				// Only mutes are pushed to the toggles. A nonzero volume leaves the toggle as it
 				// was.
 				if (BGVolume == 0) {
-						mutemusic.isOn = true;
+						mutemusic.isOn = false;
 				}
 				if (FXVolume == 0) {
-						mutefx.isOn = true;
+						mutefx.isOn = false;
 				}
 
 				notifications.isOn = AllowNotifications;
