@@ -92,10 +92,8 @@ public class InventoryManager : MonoBehaviour {
 
 	public void UnEquipByType(int typeid)
 	{
-		// Clears only the first item of this type, equipped or not, and throws if none exists.
-		var ind = ItemList.FindIndex(x => x.ItemTypeID == typeid);
-
-		ItemList[ind].Equipped = false;
+		// Clears every item of this type.
+		ItemList.FindAll(x => x.ItemTypeID == typeid).ForEach(x => x.Equipped = false);
 	}
 
 	public void SaveList()
