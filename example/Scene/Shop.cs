@@ -27,17 +27,17 @@ public static partial class GameScene
 		var gold = Add<GoldModal>("GoldModal", null);
 		gold.Modal = Panel("Modal", gold.gameObject);
 		GameObject m = gold.Modal;
-		System.Func<string, GameObject> Named = name => Label(name, m, name);
-		gold.Multiplier = Named("Multiplier");
-		gold.DaimyoPanelButton = Named("DaimyoPanelButton");
-		gold.DaimyoPanelText = Named("DaimyoPanelText");
-		gold.LinkButton = Named("LinkButton");
-		gold.LinkText = Named("LinkText");
-		gold.SupportText = Named("SupportText");
-		gold.spcheader1 = Named("spcheader1");
-		gold.spcheader2 = Named("spcheader2");
-		gold.AQText = Named("AQText");
-		gold.AQText2 = Named("AQText2");
+		System.Func<string, GameObject> named = name => Label(name, m, name);
+		gold.Multiplier = named("Multiplier");
+		gold.DaimyoPanelButton = named("DaimyoPanelButton");
+		gold.DaimyoPanelText = named("DaimyoPanelText");
+		gold.LinkButton = named("LinkButton");
+		gold.LinkText = named("LinkText");
+		gold.SupportText = named("SupportText");
+		gold.spcheader1 = named("spcheader1");
+		gold.spcheader2 = named("spcheader2");
+		gold.AQText = named("AQText");
+		gold.AQText2 = named("AQText2");
 
 		var general = Add<GeneralModal>("GeneralModal", null);
 		general.FadeOBJ = Panel("FadeOBJ", general.gameObject);
