@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using Newtonsoft.Json;
 
 [System.Serializable]
 public class RunHistory : MonoBehaviour 
@@ -123,7 +124,7 @@ public class RunHistory : MonoBehaviour
 		if(Enemies.EnemyCollection.Count <= 0)
 		{
 			firstTime = true;
-			Enemies = d.Enemies;
+			Enemies = JsonConvert.DeserializeObject<RunEnemyCollection>(JsonConvert.SerializeObject(d.Enemies));
 			Objects = d.Objects;
 		}
 		
