@@ -297,16 +297,6 @@ public class ActiveRunData : MonoBehaviour {
         StopCoroutine("AddDistance");
         InEndSave = true;
 
-        if(AchievementManager.Instance.HasAch && DataManager.Instance.showAch)
-        {
-            if(AchievementManager.Instance.CheckCurrentCondition())
-            {
-                GoldCollected += AchievementManager.Instance.MyAchievements[AchievementManager.Instance.CurrentAch].AwardAmount;
-
-                AchievementManager.Instance.SetCurrentToPassed();
-            }
-        }
-
         GAnalytics.SendTime(GAnalytics.TimeEvents.EndRun);
         InRun = false;
         DataManager.Instance.RunBonus(false);
@@ -320,6 +310,16 @@ public class ActiveRunData : MonoBehaviour {
         }
      
         CalculateScore();
+
+        if(AchievementManager.Instance.HasAch && DataManager.Instance.showAch)
+        {
+            if(AchievementManager.Instance.CheckCurrentCondition())
+            {
+                GoldCollected += AchievementManager.Instance.MyAchievements[AchievementManager.Instance.CurrentAch].AwardAmount;
+
+                AchievementManager.Instance.SetCurrentToPassed();
+            }
+        }
 
         GAnalytics.SendEndRunGold(GoldCollected);
 

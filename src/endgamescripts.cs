@@ -217,11 +217,11 @@ public class endgamescripts : MonoBehaviour {
         }
 
         bool hasquest = false;
-        // The check runs only when an achievement is active, and it must happen before
-        // SetNextAchievement moves past it.
+        // EndRun has already counted this run and passed the quest it met; this must be read
+        // before SetNextAchievement moves past it.
         if (AchievementManager.Instance.HasAch)
         {
-            hasquest = AchievementManager.Instance.CheckCurrentCondition();
+            hasquest = AchievementManager.Instance.ReturnCurrentAchievement().Passed;
         }
 
         if (haveawards || hasquest)
