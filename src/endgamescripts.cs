@@ -235,8 +235,8 @@ public class endgamescripts : MonoBehaviour {
             lootModal.GetComponent<lootmodal>().init(ActiveRunData.Instance.LootIDs, ActiveRunData.Instance.VillagersSaved, hasquest);
 
         }
-        // Moves to the next achievement only after the modal was given this one, which it reads
-        // again when its quest entry comes up.
+        // Moves to the next achievement only after the modal was given this one, which its quest
+        // entry keeps.
         if (hasquest)
         {
             AchievementManager.Instance.SetNextAchievement();

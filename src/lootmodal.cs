@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// One entry in the reward queue: loot, quest, or, with both flags false, a villager entry whose id
-/// is the count saved.
+/// One entry in the reward queue: loot, quest (id: its achievement's index), or, with both flags
+/// false, a villager entry whose id is the count saved.
 /// </summary>
 public class lootlist {
     public bool isLoot;
@@ -65,7 +65,7 @@ public class lootmodal : MonoBehaviour {
         }
 
         if (hasquest) {
-            mylist.Add(new lootlist() { isQuest = true });
+            mylist.Add(new lootlist() { isQuest = true, id = AchievementManager.Instance.CurrentAch });
         }
 
         // With nothing to show, the coroutine never starts and OnModalComplete is never raised.
@@ -84,9 +84,9 @@ public class lootmodal : MonoBehaviour {
         {
             LootAward lm = quest.GetComponent<LootAward>();
 
-            // Reads whatever achievement is current when the entry comes up, so the achievement
-            // must not have been moved on before this.
-            Achievements a = AchievementManager.Instance.ReturnCurrentAchievement();
+            // The entry keeps the achievement that was current at init, as the end screen moves on
+            // to the next one at once.
+            Achievements a = AchievementManager.Instance.MyAchievements[id];
 
             lm.InitQuest(a.Description, a.AwardAmount);
             quest.SetActive(true);

@@ -228,11 +228,11 @@ public class RunTests
 		Assert.Equal(0.3f, window.progress.fillAmount, 3);
 		game.Run("DataManager AbandonRun");
 		for (int i = 0; i < 7; i++) game.Run("DataManager EnemyKill 2");
-		int gold = InventorySystem.Instance.Gold;
-		game.Run("DataManager endrun 100", "wait 1");
+		int gold = InventorySystem.Instance.Gold + LootItems.Instance.ReturnItem(3).Reward;
+		game.Run("ActiveRunData AddLoot 3", "DataManager endrun 100", "wait 1");
 		Assert.Equal(gold + 100, InventorySystem.Instance.Gold);
 		Assert.Contains("\"Passed\": true", File.ReadAllText(Path.Combine(game.Dir, "Achievements.jo")));
-		game.Run("endgamescripts enable", "wait 0.1");
+		game.Run("endgamescripts enable", "wait 2.1"); // the loot's entry first, then the quest's
 		var quest = Get<endgamescripts>().lootModal.GetComponent<lootmodal>().quest.GetComponent<LootAward>();
 		Assert.True(quest.gameObject.activeSelf);
 		Assert.Equal("Defeat 10 Skeleton Warriors", quest.Desc.text);
