@@ -31,6 +31,8 @@ public class AudioLoader : MonoBehaviour {
 		for (int i = 0; i < Clips.Count; i++) {
 			EventManager.Audio_AddClip(Clips[i].id, Clips[i].ClipName, Clips[i].Type);
 		}
+		// Volumes set before AudioManager was ready only kept their limits: apply them now that the clips are in.
+		AudioManager.Instance.SetVolumeLevels(AudioManager.Instance.BackgroundMaxVolume, AudioManager.Instance.FXMaxVolume);
 	}
 
 	public void PlayFX(int id) {

@@ -407,7 +407,8 @@ public class AudioManager : MonoBehaviour {
     /// </summary>
     private void killAllSFX() {
         for (int i = 0; i < ActiveSources.Count; i++) {
-            ActiveSources[i].GetComponent<AudioSource>().Stop();
+            if (ActiveSources[i] != null)
+                ActiveSources[i].GetComponent<AudioSource>().Stop();
         }
     }
 

@@ -394,6 +394,7 @@ public class DataManager : MonoBehaviour
 		}
 		
 		Options o = new Options();
+		OptionsManager.Instance.LoadOptions(o);
 		
 		// CurrentRun is passed by ref, so AddRunData may replace the static CurrentRun reference.
 		RunHistory.Instance.AddRunData(ref CurrentRun);
