@@ -1,4 +1,4 @@
-// The start's commands (PLAN.md): play frames, call a scene component's method as a button or an
+// The start's commands (PLAN.md): play frames, call a scene component's method (`T M [A ...]`) as a button or an
 // animation event would, list, enable, disable, show, set PlayMaker variables, hold keys, quit.
 using System;
 using System.Collections;
@@ -151,18 +151,32 @@ public class Commands
 	static void Call(Component c, string name, string arg)
 	{
 		int count = arg == null ? 0 : 1;
+		MethodInfo m = Method(c, name, p => p.Length == count);
+		// several words and no one-argument method: one word an argument, the rest of the parameters at their defaults
+		string[] words = count == 0 ? new string[0] : arg.Split(' ');
+		if (m == null && words.Length > 1)
+			m = Method(c, name, p => p.Length >= words.Length && p.Skip(words.Length).All(x => x.IsOptional));
+		if (m == null)
+		{
+			Say("No method " + name + "(" + (count == 0 ? "" : words.Length + " argument(s)") + ") on " + c.GetType().Name);
+			return;
+		}
+		ParameterInfo[] ps = m.GetParameters();
+		object result;
+		if (ps.Length > 1)
+			try { result = m.Invoke(m.IsStatic ? null : c, ps.Select((p, i) => i < words.Length ? Convert(words[i], p.ParameterType) : p.DefaultValue).ToArray()); }
+			catch (TargetInvocationException e) { EngineHost.LogException(e.InnerException); result = null; }
+		else result = EngineHost.Invoke(c, m, count == 0 ? null : Convert(arg, ps[0].ParameterType), count == 1);
+		if (result is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
+	}
+
+	static MethodInfo Method(Component c, string name, Func<ParameterInfo[], bool> fits)
+	{
 		MethodInfo m = null;
 		for (Type t = c.GetType(); t != null && m == null; t = t.BaseType)
 			m = t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-				.FirstOrDefault(x => x.Name == name && x.GetParameters().Length == count);
-		if (m == null)
-		{
-			Say("No method " + name + (count == 1 ? "(1 argument)" : "()") + " on " + c.GetType().Name);
-			return;
-		}
-		object value = count == 0 ? null : Convert(arg, m.GetParameters()[0].ParameterType);
-		object result = EngineHost.Invoke(c, m, value, count == 1);
-		if (result is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
+				.FirstOrDefault(x => x.Name == name && fits(x.GetParameters()));
+		return m;
 	}
 
 	static object Convert(string arg, Type type)
