@@ -65,10 +65,16 @@ public static class FB
 
 	public static void Logout()
 	{
+		Reset();
+		EngineHost.Report("facebook logout");
+	}
+
+	/// <summary>A fresh engine is a new program: nobody signed in.</summary>
+	internal static void Reset()
+	{
 		loggedIn = false;
 		userId = string.Empty;
 		userName = string.Empty;
-		EngineHost.Report("facebook logout");
 	}
 
 	public static void API(string query, Facebook.HttpMethod method, Facebook.FacebookDelegate callback, WWWForm formData)

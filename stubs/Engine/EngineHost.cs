@@ -69,6 +69,7 @@ namespace UnityEngine
 			Input.Reset();
 			PlayerPrefs.Reset();
 			PlayMakerGlobals.Reset();
+			FB.Reset();
 		}
 
 		public static void RegisterScene(int index, Action build) { scenes[index] = build; }
