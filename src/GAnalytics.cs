@@ -267,7 +267,7 @@ public class GAnalytics : MonoBehaviour {
 	}
 	public static void SendArmorUpgradeEvent(ArmorUpgrades a)
 	{
-		Instance.Sendevent(EventCategories.Upgrade, ItemUpgrades.None, a, 0);
+		Instance.Sendevent(EventCategories.Upgrade, ItemUpgrades.Armors, a, 0);
 	}
 	public static void SendPurchaseEvent(int Package)
 	{
