@@ -448,7 +448,7 @@ namespace UnityEngine
 
 		// ---- Instantiate ----
 
-		internal static Object Clone(Object original, Transform parent)
+		internal static Object Clone(Object original, Transform parent, Action<Transform> place = null)
 		{
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -471,6 +471,7 @@ namespace UnityEngine
 					if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
 				root.name = source.name + "(Clone)";
 				if (parent != null) root.transform.SetParent(parent, false);
+				place?.Invoke(root.transform);
 			}
 			finally
 			{

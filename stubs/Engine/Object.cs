@@ -37,11 +37,11 @@ namespace UnityEngine
 		public static Object Instantiate(Object original) { return EngineHost.Clone(original, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			var copy = EngineHost.Clone(original, null);
-			Transform t = copy is GameObject g ? g.transform : ((Component)copy).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return copy;
+			return EngineHost.Clone(original, null, t =>
+			{
+				t.position = position;
+				t.rotation = rotation;
+			});
 		}
 		public static Object Instantiate(Object original, Transform parent) { return EngineHost.Clone(original, parent); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.Clone(original, null); }
