@@ -12,6 +12,10 @@ public sealed class TestGame : IDisposable
 	{
 		Dir = Directory.CreateTempSubdirectory().FullName;
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Dir);
+		var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		free.Start();
+		Environment.SetEnvironmentVariable("GAME_WEB", "http://127.0.0.1:" + ((System.Net.IPEndPoint)free.LocalEndpoint).Port + "/");
+		free.Stop();
 		Launch();
 	}
 
@@ -35,5 +39,6 @@ public sealed class TestGame : IDisposable
 	{
 		GameWebServer.Stop();
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
+		Environment.SetEnvironmentVariable("GAME_WEB", null);
 	}
 }
