@@ -6,6 +6,9 @@ using UnityEngine.UI;
 
 public static partial class GameScene
 {
+	/// <summary>The end-of-run screen; its share button and share panel are the service parts' (Services.cs).</summary>
+	public static endgamescripts EndGame;
+
 	static partial void BuildRunScreens()
 	{
 		Add<PopButtonLeftCheck>("PopButtonLeftCheck", Data.TopBar.gameObject).gpManager = GamePlay;
@@ -42,7 +45,7 @@ public static partial class GameScene
 	{
 		GameObject g = Panel("endgamescripts", null);
 		g.AddComponent<Animator>();
-		var end = g.AddComponent<endgamescripts>();
+		var end = EndGame = g.AddComponent<endgamescripts>();
 		end.GoldCount = Add<Text>("GoldCount", g);
 		end.Score = Add<Text>("Score", g);
 		end.HighScore = Add<Text>("HighScore", g);
@@ -54,9 +57,7 @@ public static partial class GameScene
 		end.Prisalia = Obj("PrisaliaPortrait", g);
 		end.mainmenu = Panel("mainmenu", g);
 		end.runagain = Panel("runagain", g);
-		end.share = Add<ShareButton>("ShareButton", g).gameObject;
 		end.GoldBar = Panel("GoldBar", g);
-		end.SharePanel = Panel("SharePanel", g);
 		end.GPmanager = GamePlay;
 		end.BGToChange = Add<Image>("BGToChange", g);
 		end.IMG01 = new Sprite { name = "IMG01" };

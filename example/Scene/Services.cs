@@ -45,9 +45,15 @@ public static partial class GameScene
 		panel.LeaderGroup = Obj("LeaderGroup", panel.gameObject);
 		Add<FBLeaderLoader>("FBLeaderLoader", panel.LeaderGroup).LeaderPrefab = LeaderRow();
 
+		// The end screen's share panel: the high-score card and its share or login button.
 		var checker = Panel("highscorechecker", null).AddComponent<highscorechecker>();
 		checker.sharebutton = Add<Button>("share", checker.gameObject).gameObject;
 		checker.loginbutton = Add<Button>("login", checker.gameObject).gameObject;
+		var card = checker.gameObject.AddComponent<highscorepanel>();
+		card.ShareImage = Add<Image>("ShareImage", checker.gameObject);
+		card.Score = Add<Text>("Score", checker.gameObject);
+		card.es = EndGame;
+		EndGame.SharePanel = checker.gameObject;
 
 		var screen = Panel("ShareScreen", null).AddComponent<ShareScreen>();
 		screen.ShareImage = Add<Image>("ShareImage", screen.gameObject);
@@ -56,6 +62,8 @@ public static partial class GameScene
 		Share.gameObject.AddComponent<Button>();
 		Share.sharescreen = screen.gameObject;
 		Share.hspanel = checker.gameObject;
+		card.sb = Share;
+		EndGame.share = Share.gameObject;
 
 		var options = Data.GetComponent<OptionsManager>();
 		var settings = options.mutemusic.transform.parent.gameObject.AddComponent<settingsCheck>();
