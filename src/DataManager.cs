@@ -394,6 +394,7 @@ public class DataManager : MonoBehaviour
 		}
 		
 		Options o = new Options();
+		OptionsManager.Instance.LoadOptions(o);
 		
 		// CurrentRun is passed by ref, so AddRunData may replace the static CurrentRun reference.
 		RunHistory.Instance.AddRunData(ref CurrentRun);
@@ -414,7 +415,6 @@ public class DataManager : MonoBehaviour
 		
 		yield return null;
 		ES2.Save(o, "Options.jo");
-		OptionsManager.Instance.LoadOptions(o);
 		
 		yield return null;
 		ES2.Save(LootItems.Instance.ReturnCollection(), "Loot.jo");

@@ -217,11 +217,11 @@ public class endgamescripts : MonoBehaviour {
         }
 
         bool hasquest = false;
-        // The check runs only when an achievement is active, and it must happen before
-        // SetNextAchievement moves past it.
+        // EndRun has already counted this run and passed the quest it met; this must be read
+        // before SetNextAchievement moves past it.
         if (AchievementManager.Instance.HasAch)
         {
-            hasquest = AchievementManager.Instance.CheckCurrentCondition();
+            hasquest = AchievementManager.Instance.ReturnCurrentAchievement().Passed;
         }
 
         if (haveawards || hasquest)
@@ -235,8 +235,8 @@ public class endgamescripts : MonoBehaviour {
             lootModal.GetComponent<lootmodal>().init(ActiveRunData.Instance.LootIDs, ActiveRunData.Instance.VillagersSaved, hasquest);
 
         }
-        // Moves to the next achievement only after the modal was given this one, which it reads
-        // again when its quest entry comes up.
+        // Moves to the next achievement only after the modal was given this one, which its quest
+        // entry keeps.
         if (hasquest)
         {
             AchievementManager.Instance.SetNextAchievement();

@@ -269,10 +269,11 @@ public class ShopTests
 	{
 		using var game = new TestGame();
 		var screens = ScreenManager.Instance;
-		GameObject stats = screens.AllScreens[2].UIElement, book = screens.AllScreens[3].UIElement;
-		game.Run("ScreenManager SwitchScreen 2", "wait 0.1", "ScreenManager SwitchScreen 3", "wait 0.2");
+		GameObject stats = Get<StatsSystem>().gameObject, book = Get<StoryBook>().gameObject;
+		string toBook = "ScreenManager SwitchScreen " + screens.AllScreens.Single(x => x.UIElement == book).id;
+		game.Run("ScreenManager SwitchScreen " + screens.AllScreens.Single(x => x.UIElement == stats).id, "wait 0.1", toBook, "wait 0.2");
 		Assert.True(stats.GetComponent<Animator>().GetBool("introExit") && stats.activeSelf && !book.activeSelf);
-		game.Run("wait 0.2", "ScreenManager SwitchScreen 3", "wait 0.5");
+		game.Run("wait 0.2", toBook, "wait 0.5");
 		Assert.True(!stats.activeSelf && book.activeSelf && book.GetComponent<Animator>().GetBool("intro"));
 		game.Run("StateManagerScripts GotoGame");
 		Assert.True(Printed("OutOfMenu to StateManagerScripts (Menu)") && Printed("GotoGame to StateManagerScripts (Main)"));

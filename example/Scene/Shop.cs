@@ -1,5 +1,5 @@
-// The game scene's shops, stats, story book, settings, daily bonus, item screens, screen states and
-// (until the run screens bring them) the gold and general modals.
+// The game scene's shops, stats, story book, settings toggles, daily bonus, item screens and screen
+// states.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,7 +8,6 @@ public static partial class GameScene
 {
 	static partial void BuildShopScreens()
 	{
-		BuildModals();
 		BuildArmorShop();
 		BuildPowerUpShop();
 		BuildStats();
@@ -19,34 +18,6 @@ public static partial class GameScene
 		var states = Add<StateManagerScripts>("StateManagerScripts", null);
 		states.gameObject.AddComponent<PlayMakerFSM>().FsmName = "Menu";
 		states.gameObject.AddComponent<PlayMakerFSM>().FsmName = "Main";
-	}
-
-	// The gold modal (multiplier offer and supporter panels) and the general modal (message, Daimyo panel, loading).
-	static void BuildModals()
-	{
-		var gold = Add<GoldModal>("GoldModal", null);
-		gold.Modal = Panel("Modal", gold.gameObject);
-		GameObject m = gold.Modal;
-		System.Func<string, GameObject> named = name => Label(name, m, name);
-		gold.Multiplier = named("Multiplier");
-		gold.DaimyoPanelButton = named("DaimyoPanelButton");
-		gold.DaimyoPanelText = named("DaimyoPanelText");
-		gold.LinkButton = named("LinkButton");
-		gold.LinkText = named("LinkText");
-		gold.SupportText = named("SupportText");
-		gold.spcheader1 = named("spcheader1");
-		gold.spcheader2 = named("spcheader2");
-		gold.AQText = named("AQText");
-		gold.AQText2 = named("AQText2");
-
-		var general = Add<GeneralModal>("GeneralModal", null);
-		general.FadeOBJ = Panel("FadeOBJ", general.gameObject);
-		general.Modal = Panel("Modal", general.gameObject);
-		general.ModalText = Add<Text>("ModalText", general.Modal);
-		general.Daimyo = Panel("Daimyo", general.gameObject);
-		Label("DaimyoText", general.Daimyo, "Daimyo");
-		general.Loading = Panel("Loading", general.gameObject);
-		Label("LoadingText", general.Loading, "Loading");
 	}
 
 	// Screen 1: the armor shop with its six armor buttons, the seven upgrade rows and the tabs (armors, upgrades, gold).
@@ -232,16 +203,10 @@ public static partial class GameScene
 		contents.p4 = links[3]; contents.p5 = links[4]; contents.p6 = links[5];
 	}
 
-	// The settings root: settingsCheck on it, the toggles calling OptionsManager as the scene wires them.
+	// The settings toggles call OptionsManager, as the scene wires them.
 	static void BuildSettings()
 	{
 		var options = Data.GetComponent<OptionsManager>();
-		GameObject settings = options.mutemusic.transform.parent.gameObject;
-		var check = settings.AddComponent<settingsCheck>();
-		check.music = options.mutemusic;
-		check.sfx = options.mutefx;
-		check.notify = options.notifications;
-		check.logout = Obj("logout", settings);
 		options.mutemusic.onValueChanged = on => options.setmute();
 		options.mutefx.onValueChanged = on => options.setmutefx();
 		options.notifications.onValueChanged = on => options.setnotifications();

@@ -69,6 +69,7 @@ namespace UnityEngine
 			Input.Reset();
 			PlayerPrefs.Reset();
 			PlayMakerGlobals.Reset();
+			FB.Reset();
 			Unibill.Unibiller.Reset();
 		}
 
