@@ -71,6 +71,7 @@ namespace UnityEngine
 			PlayMakerGlobals.Reset();
 			Rigidbody2D.all.Clear();
 			FB.Reset();
+			Unibill.Unibiller.Reset();
 		}
 
 		public static void RegisterScene(int index, Action build) { scenes[index] = build; }
