@@ -336,12 +336,13 @@ namespace UnityEngine
 			c.destroyed = true;
 		}
 
-		/// <summary>Quits as the engine does: OnApplicationQuit on every behaviour.</summary>
+		/// <summary>Quits as the engine does: OnApplicationQuit on every behaviour, then player prefs are written.</summary>
 		public static void Quit()
 		{
 			foreach (GameObject g in SceneObjects().ToArray())
 				foreach (Component c in g.components.ToArray())
 					if (c is MonoBehaviour mb && mb.awoken) CallMethod(mb, "OnApplicationQuit", null, false);
+			PlayerPrefs.Save();
 		}
 
 		// ---- messages and reflection ----
