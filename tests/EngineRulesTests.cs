@@ -63,4 +63,17 @@ public class EngineRulesTests
 		Assert.True(list.InUse[0] == null);
 		Assert.Equal(1, list.Available.Count);
 	}
+
+	[Fact]
+	public void WaitForSecondsStartedInStartWaitsItsFullTime()
+	{
+		var fx = new GameObject("FX").AddComponent<killParticles>();
+		fx.TimeToKill = 1;
+		fx.UsePooling = true;
+		EngineHost.Frame(); // Start yields the wait at 1/30 s
+		for (int i = 0; i < 29; i++) EngineHost.Frame();
+		Assert.False(fx == null);
+		EngineHost.Frame(); // 31/30 s: one second has passed
+		Assert.True(fx == null);
+	}
 }

@@ -195,7 +195,7 @@ namespace UnityEngine
 			foreach (Coroutine co in coroutines.ToArray())
 			{
 				if (co.done || co.endOfFrame) continue;
-				co.waitLeft -= Time.deltaTimeD;
+				if (co.resumeFrame <= FrameCount) co.waitLeft -= Time.deltaTimeD;
 				if (co.waitFor != null ? co.waitFor.done : co.resumeFrame <= FrameCount && co.waitLeft <= 1e-12) Step(co);
 			}
 			foreach (MonoBehaviour mb in behaviours.ToArray())
