@@ -8,11 +8,6 @@ using Xunit;
 [Collection("engine")]
 public class RunTests
 {
-	static T Get<T>() where T : Component
-	{
-		return EngineHost.SceneObjects().SelectMany(g => g.GetComponents<T>()).First();
-	}
-
 	static string Text(Component parent, string name)
 	{
 		return parent.GetComponentsInChildren<Text>().First(t => t.gameObject.name == name).text;
@@ -123,7 +118,7 @@ public class RunTests
 	public void ContinueScreenOffersGoldOrVideoAndCountsDown()
 	{
 		using var game = new TestGame();
-		var choice = Get<EndChoiceScripts>();
+		var choice = TestGame.Get<EndChoiceScripts>();
 		DataManager data = GameScene.Data;
 		game.Run("DataManager startrun", "DataManager ItemRecieved 1");
 		for (int i = 0; i < 4; i++) game.Run("DataManager GotRune");
@@ -158,7 +153,7 @@ public class RunTests
 	public void ContinuePriceRisesEachBuyAndIsPaidFromThePouchFirst()
 	{
 		using var game = new TestGame();
-		var choice = Get<EndChoiceScripts>();
+		var choice = TestGame.Get<EndChoiceScripts>();
 		game.Run("DataManager startrun", "DataManager ItemRecieved 1", "DataManager ItemRecieved 1", "EndChoiceScripts enable");
 		game.Run("EndChoiceScripts BuyContinue");
 		Assert.Equal(450, InventorySystem.Instance.Gold);
@@ -185,7 +180,7 @@ public class RunTests
 	public void EndScreenShowsTheRunItsAwardsAndANewBest()
 	{
 		using var game = new TestGame();
-		var end = Get<endgamescripts>();
+		var end = TestGame.Get<endgamescripts>();
 		InventorySystem.Instance.EquippedArmor = 6;
 		game.Run("DataManager startrun");
 		for (int i = 0; i < 5; i++) game.Run("DataManager EnemyKill 4");
@@ -233,7 +228,7 @@ public class RunTests
 		Assert.Equal(gold + 100, InventorySystem.Instance.Gold);
 		Assert.Contains("\"Passed\": true", File.ReadAllText(Path.Combine(game.Dir, "Achievements.jo")));
 		game.Run("endgamescripts enable", "wait 2.1"); // the loot's entry first, then the quest's
-		var quest = Get<endgamescripts>().lootModal.GetComponent<lootmodal>().quest.GetComponent<LootAward>();
+		var quest = TestGame.Get<endgamescripts>().lootModal.GetComponent<lootmodal>().quest.GetComponent<LootAward>();
 		Assert.True(quest.gameObject.activeSelf);
 		Assert.Equal("Defeat 10 Skeleton Warriors", quest.Desc.text);
 		Assert.Equal("+100", quest.Award.text);

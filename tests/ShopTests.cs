@@ -8,11 +8,6 @@ using Xunit;
 [Collection("engine")]
 public class ShopTests
 {
-	static T Get<T>() where T : Component
-	{
-		return EngineHost.SceneObjects().Select(g => g.GetComponent<T>()).First(c => c != null);
-	}
-
 	static InventorySystem Inv { get { return InventorySystem.Instance; } }
 	static DataManager Data { get { return GameScene.Data; } }
 
@@ -200,7 +195,7 @@ public class ShopTests
 		using var game = new TestGame();
 		Inv.AllArmors[2].Owned = true;
 		game.Run("StoryBook enable");
-		var book = Get<StoryBook>();
+		var book = TestGame.Get<StoryBook>();
 		Assert.Equal("2/6 Pages Collected", book.PageCount.text);
 		Assert.True(book.MainPage.activeSelf && book.Legend.activeSelf && !book.Contents.activeSelf);
 		game.Run("StoryBook ShowStory");
@@ -232,10 +227,10 @@ public class ShopTests
 		Assert.Equal(0, AudioManager.Instance.FXMaxVolume);
 		Assert.True(options.mutemusic.isOn && !options.mutefx.isOn && !options.notifications.isOn);
 		game.Run("settingsCheck enable");
-		Assert.False(Get<settingsCheck>().logout.activeSelf);
+		Assert.False(TestGame.Get<settingsCheck>().logout.activeSelf);
 		FB.Login("", null);
 		game.Run("wait 0.5", "settingsCheck disable", "settingsCheck enable", "settingsCheck OpenURL http://127.0.0.1/help");
-		Assert.True(Get<settingsCheck>().logout.activeSelf);
+		Assert.True(TestGame.Get<settingsCheck>().logout.activeSelf);
 		Assert.True(Printed("OpenURL: http://127.0.0.1/help"));
 	}
 
@@ -243,7 +238,7 @@ public class ShopTests
 	public void ItemScreensListConfirmAndGiveItems()
 	{
 		using var game = new TestGame();
-		var manager = Get<InventoryManager>();
+		var manager = TestGame.Get<InventoryManager>();
 		game.Run("InventoryManager PopulateList", "wait 0.1");
 		var buttons = manager.ListObject.Cast<Transform>().Select(t => t.GetComponent<ItemButton>()).ToArray();
 		Assert.Equal(new[] { "Equipped", "500", "$0.99", "Equipped", "Owned", "4000" }, buttons.Select(b => b.ObjectCost.text));
@@ -252,12 +247,12 @@ public class ShopTests
 		Assert.Equal(new[] { 2, 2 }, new[] { fsm.GetFsmInt("SelectedItemID").Value, fsm.GetFsmInt("RequestedState").Value });
 		Assert.True(Printed("RUNSWITCH to InventoryManager"));
 		game.Run("set globals GoldCount 1200", "ItemConfirm enable", "ItemRecieved enable", "SingleItemDisplay enable", "wait 0.1", "ItemConfirm SetData");
-		Assert.Equal("Cost: 500", Get<ItemConfirm>().ObjectCost.text);
-		Assert.Equal(700, Get<ItemConfirm>().GetComponent<PlayMakerFSM>().FsmVariables.GetFsmInt("RemainingGold").Value);
+		Assert.Equal("Cost: 500", TestGame.Get<ItemConfirm>().ObjectCost.text);
+		Assert.Equal(700, TestGame.Get<ItemConfirm>().GetComponent<PlayMakerFSM>().FsmVariables.GetFsmInt("RemainingGold").Value);
 		game.Run("ItemRecieved SetData", "set globals SelectedItem 3", "ItemRecieved SetData");
 		Assert.Equal(700, PlayMakerGlobals.Instance.Variables.GetFsmInt("GoldCount").Value);
 		Assert.Equal(new[] { 3 }, manager.ItemList.Where(i => i.ItemTypeID == 0 && i.Equipped).Select(i => i.ID));
-		var single = Get<SingleItemDisplay>();
+		var single = TestGame.Get<SingleItemDisplay>();
 		game.Run("SingleItemDisplay SetGold 700", "SingleItemDisplay SetData 6");
 		Assert.True(single.GoldButton.activeSelf && !single.BuyButton.activeSelf);
 		game.Run("SingleItemDisplay SetData 5");
@@ -269,7 +264,7 @@ public class ShopTests
 	{
 		using var game = new TestGame();
 		var screens = ScreenManager.Instance;
-		GameObject stats = Get<StatsSystem>().gameObject, book = Get<StoryBook>().gameObject;
+		GameObject stats = TestGame.Get<StatsSystem>().gameObject, book = TestGame.Get<StoryBook>().gameObject;
 		string toBook = "ScreenManager SwitchScreen " + screens.AllScreens.Single(x => x.UIElement == book).id;
 		game.Run("ScreenManager SwitchScreen " + screens.AllScreens.Single(x => x.UIElement == stats).id, "wait 0.1", toBook, "wait 0.2");
 		Assert.True(stats.GetComponent<Animator>().GetBool("introExit") && stats.activeSelf && !book.activeSelf);

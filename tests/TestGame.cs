@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>Launches the start's own scenes on a fresh engine, in a data folder of the test's own.</summary>
@@ -28,6 +29,12 @@ public sealed class TestGame : IDisposable
 		GameScene.Built = false;
 		Start.Boot();
 		Commands = new Commands();
+	}
+
+	/// <summary>The scene's first T, active or not.</summary>
+	public static T Get<T>() where T : Component
+	{
+		return EngineHost.SceneObjects().SelectMany(g => g.GetComponents<T>()).First();
 	}
 
 	public void Run(params string[] lines)
