@@ -19,12 +19,10 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1;
-		public float pitch = 1;
 		public bool loop;
 		public bool playOnAwake = true;
-		public bool mute;
 		[NonSerialized] bool playing, paused;
-		[NonSerialized] double startedAt, pausedAt;
+		[NonSerialized] double startedAt;
 
 		public bool isPlaying
 		{
@@ -48,15 +46,7 @@ namespace UnityEngine
 		{
 			if (!playing || paused) return;
 			paused = true;
-			pausedAt = Time.realtime;
 		}
-		public void UnPause()
-		{
-			if (!paused) return;
-			paused = false;
-			startedAt += Time.realtime - pausedAt;
-		}
-		public void PlayOneShot(AudioClip c) { if (c != null) EngineHost.Print("Audio: " + name + " plays " + c.name + " once"); }
 	}
 
 	/// <summary>Keeps its parameters; a trigger stays set until ResetTrigger. Runs no graph.</summary>
@@ -71,16 +61,12 @@ namespace UnityEngine
 		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
 		public void SetInteger(string name, int value) { parameters[name] = value; }
 		public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
-		public void SetFloat(string name, float value) { parameters[name] = value; }
-		public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0; }
 		public void Play(string state) { lastPlayed = state; }
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo(); }
 	}
 
 	public struct AnimatorStateInfo
 	{
 		public float normalizedTime;
-		public bool IsName(string name) { return false; }
 	}
 
 	public abstract class StateMachineBehaviour : ScriptableObject
@@ -92,8 +78,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float orthographicSize = 5;
-		public Color backgroundColor = Color.black;
 		public static Camera main
 		{
 			get
@@ -139,15 +123,12 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public Material sharedMaterial;
-		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
-		public int sortingOrder;
 	}
 
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX;
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -156,7 +137,6 @@ namespace UnityEngine
 	{
 		public Vector3[] vertices = new Vector3[0];
 		public int[] triangles = new int[0];
-		public Vector2[] uv = new Vector2[0];
 		public void RecalculateNormals() { }
 		public void RecalculateBounds() { }
 	}

@@ -15,7 +15,6 @@ namespace UnityEngine
 		static int lastId;
 
 		public virtual string name { get { return nameValue; } set { nameValue = value; } }
-		public int GetInstanceID() { return instanceId; }
 
 		public static bool operator ==(Object a, Object b)
 		{
@@ -48,7 +47,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { EngineHost.Destroy(obj, 0); }
 		public static void Destroy(Object obj, float t) { EngineHost.Destroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject g = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -177,7 +175,6 @@ namespace UnityEngine
 			return null;
 		}
 		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return EngineHost.SceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
@@ -226,7 +223,6 @@ namespace UnityEngine
 				if (owner != null) EngineHost.Sync(owner);
 			}
 		}
-		public bool isActiveAndEnabled { get { return m_Enabled && owner.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -260,8 +256,6 @@ namespace UnityEngine
 			yield return new WaitForSeconds(time);
 			EngineHost.CallMethod(this, methodName, null, false);
 		}
-		public void CancelInvoke(string methodName) { StopCoroutine("Invoke:" + methodName); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class ScriptableObject : Object
@@ -290,14 +284,12 @@ namespace UnityEngine
 			get { return parentValue == null ? m_LocalPosition : parentValue.position + m_LocalPosition; }
 			set { m_LocalPosition = parentValue == null ? value : value - parentValue.position; }
 		}
-		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
 		public Quaternion rotation
 		{
 			get { return parentValue == null ? m_LocalRotation : parentValue.rotation * m_LocalRotation; }
 			set { m_LocalRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
@@ -332,27 +324,11 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string name) { return Find(name); }
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; t != null; t = t.parentValue) if (t == other) return true;
-			return false;
-		}
-		public int GetSiblingIndex() { return parentValue == null ? 0 : parentValue.children.IndexOf(this); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { if (parentValue != null) SetSiblingIndex(parentValue.children.Count - 1); }
-		public void SetSiblingIndex(int index)
-		{
-			if (parentValue == null) return;
-			parentValue.children.Remove(this);
-			parentValue.children.Insert(Math.Min(index, parentValue.children.Count), this);
-		}
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
 
 		public void Translate(Vector3 translation) { position += translation; }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 		public void Rotate(Vector3 eulers) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(p, m_LocalScale); }
 
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 	}

@@ -14,13 +14,8 @@ namespace UnityEngine
 		public static float time { get { return (float)timeD; } }
 		public static float deltaTime { get { return (float)deltaTimeD; } }
 		public static float unscaledDeltaTime { get { return EngineHost.FrameSeconds; } }
-		public static float unscaledTime { get { return (float)realtime; } }
 		public static float realtimeSinceStartup { get { return (float)realtime; } }
-		public static float timeSinceLevelLoad { get { return (float)timeD; } }
-		public static float fixedDeltaTime = 0.02f;
-		public static int frameCount { get { return EngineHost.FrameCount; } }
 		public static float timeScale { get { return (float)scale; } set { scale = value; } }
-		internal static double Scale { get { return scale; } }
 		internal static void Advance(double unscaled)
 		{
 			deltaTimeD = unscaled * scale;
@@ -38,7 +33,6 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { EngineHost.Print("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 
 	public static class PlayerPrefs
@@ -64,10 +58,6 @@ namespace UnityEngine
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
 		public static void SetString(string key, string value) { Values[key] = value; }
-		public static int GetInt(string key, int defaultValue = 0) { return int.TryParse(GetString(key, null), out int v) ? v : defaultValue; }
-		public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
 		public static void DeleteAll() { Values.Clear(); }
 		public static void Save()
 		{
@@ -91,7 +81,6 @@ namespace UnityEngine
 		}
 		public static string version { get { return "1.0"; } }
 		public static int targetFrameRate = -1;
-		public static bool isEditor { get { return false; } }
 		public static void OpenURL(string url) { EngineHost.Report("OpenURL: " + url); }
 		public static void LoadLevel(int index) { EngineHost.LoadLevel(index); }
 		public static AsyncOperation LoadLevelAdditiveAsync(int index) { return new AsyncOperation(index); }
@@ -154,7 +143,6 @@ namespace UnityEngine
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class SystemInfo

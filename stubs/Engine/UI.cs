@@ -10,7 +10,6 @@ namespace UnityEngine.UI
 	{
 		public string text = "";
 		public FontStyle fontStyle;
-		public int fontSize = 14;
 	}
 
 	public class Image : Graphic
