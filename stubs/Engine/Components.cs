@@ -163,14 +163,12 @@ namespace UnityEngine
 		public Vector2 velocity;
 		public float angularVelocity;
 		public bool isKinematic;
-		public float mass = 1;
-		public float gravityScale = 1;
 		public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
 		public void AddForce(Vector2 force, ForceMode2D mode)
 		{
-			velocity += force / mass * (mode == ForceMode2D.Impulse ? 1 : Time.deltaTime);
+			velocity += force * (mode == ForceMode2D.Impulse ? 1 : Time.deltaTime);
 		}
-		public void AddTorque(float torque) { angularVelocity += torque / mass; }
+		public void AddTorque(float torque) { angularVelocity += torque; }
 
 		// A scene body that is not kinematic falls under Physics2D.gravity and moves by its velocity each frame.
 		internal static readonly List<Rigidbody2D> all = new List<Rigidbody2D>();
@@ -181,7 +179,7 @@ namespace UnityEngine
 			foreach (Rigidbody2D b in all.ToArray())
 				if (!b.isKinematic && b.owner != null && b.owner.inScene && b.owner.activeInHierarchy)
 				{
-					b.velocity += Physics2D.gravity * b.gravityScale * dt;
+					b.velocity += Physics2D.gravity * dt;
 					b.transform.position += (Vector3)(b.velocity * dt);
 				}
 		}
