@@ -162,11 +162,9 @@ public class Commands
 			return;
 		}
 		ParameterInfo[] ps = m.GetParameters();
-		object result;
-		if (ps.Length > 1)
-			try { result = m.Invoke(m.IsStatic ? null : c, ps.Select((p, i) => i < words.Length ? Convert(words[i], p.ParameterType) : p.DefaultValue).ToArray()); }
-			catch (TargetInvocationException e) { EngineHost.LogException(e.InnerException); result = null; }
-		else result = EngineHost.Invoke(c, m, count == 0 ? null : Convert(arg, ps[0].ParameterType), count == 1);
+		// one parameter takes the whole text
+		if (ps.Length == 1) words = new[] { arg };
+		object result = EngineHost.Invoke(c, m, ps.Select((p, i) => i < words.Length ? Convert(words[i], p.ParameterType) : p.DefaultValue).ToArray());
 		if (result is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
 	}
 

@@ -369,9 +369,13 @@ namespace UnityEngine
 			if (m == null) return null;
 			return Invoke(target, m, value, hasValue);
 		}
-		public static object Invoke(object target, MethodInfo m, object value, bool hasValue)
+		static object Invoke(object target, MethodInfo m, object value, bool hasValue)
 		{
-			object[] args = m.GetParameters().Length == 0 ? null : new object[] { hasValue ? Convert(value, m.GetParameters()[0].ParameterType) : null };
+			return Invoke(target, m, m.GetParameters().Length == 0 ? null : new object[] { hasValue ? Convert(value, m.GetParameters()[0].ParameterType) : null });
+		}
+		/// <summary>Calls m with args as the engine calls a script's method: what it throws is logged.</summary>
+		public static object Invoke(object target, MethodInfo m, object[] args)
+		{
 			try { return m.Invoke(m.IsStatic ? null : target, args); }
 			catch (TargetInvocationException e)
 			{
