@@ -14,10 +14,12 @@ public static partial class Assets
 		Audio();
 		Prefabs();
 		Objects();
+		foreach (AudioEntry e in Clips)
+			EngineHost.RegisterAsset("Audio/" + e.Type + "/" + e.ClipName, AudioClip.Create(e.ClipName, 44100, 1, 44100, false));
 		EngineHost.AssetMode = false;
 	}
 
-	// AudioLoader's clip table with a blank clip for each entry, and the one-shot and loop sources AudioManager copies.
+	// AudioLoader's clip table (Register gives each entry a blank clip), and the one-shot and loop sources AudioManager copies.
 	static void Audio()
 	{
 		Clips = new List<AudioEntry>
@@ -31,8 +33,6 @@ public static partial class Assets
 			Clip(39, "runeloop", AudioManager.AudioType.fx),
 			Clip(40, "specialloop", AudioManager.AudioType.fx),
 		};
-		foreach (AudioEntry e in Clips)
-			EngineHost.RegisterAsset("Audio/" + e.Type + "/" + e.ClipName, AudioClip.Create(e.ClipName, 44100, 1, 44100, false));
 
 		Prefab("Audio/prefabs/fxSound", typeof(AudioSource)).tag = "SFX";
 		GameObject loop = Prefab("Audio/prefabs/fxSoundloop", typeof(AudioSource), typeof(AudioFXLoop));

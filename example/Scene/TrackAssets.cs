@@ -13,11 +13,8 @@ public static partial class Assets
 
 	static partial void Objects()
 	{
-		foreach (AudioEntry e in new[] { Clip(50, "bonecrack", AudioManager.AudioType.fx), Clip(51, "bloodburst", AudioManager.AudioType.fx) })
-		{
-			Clips.Add(e);
-			EngineHost.RegisterAsset("Audio/" + e.Type + "/" + e.ClipName, AudioClip.Create(e.ClipName, 44100, 1, 44100, false));
-		}
+		Clips.Add(Clip(50, "bonecrack", AudioManager.AudioType.fx));
+		Clips.Add(Clip(51, "bloodburst", AudioManager.AudioType.fx));
 
 		GameObject field = Piece("Field01", 1, 40, new[] { 1, 2, 110 }, 3);
 		field.GetComponent<Track>().BossCompatible = true;
