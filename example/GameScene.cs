@@ -1,4 +1,5 @@
 // Scene 1, the game scene.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -117,10 +118,10 @@ public static partial class GameScene
 		Data.UICam = Add<Camera>("UICam", null);
 	}
 
-	/// <summary>A new object under parent, or at the root when parent is null.</summary>
-	public static GameObject Obj(string name, GameObject parent)
+	/// <summary>A new object with components of the types, under parent, or at the root when parent is null.</summary>
+	public static GameObject Obj(string name, GameObject parent, params Type[] types)
 	{
-		var g = new GameObject(name);
+		var g = new GameObject(name, types);
 		if (parent != null) g.transform.SetParent(parent.transform, false);
 		return g;
 	}

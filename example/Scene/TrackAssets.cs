@@ -18,8 +18,8 @@ public static partial class Assets
 
 		GameObject field = Piece("Field01", 1, 40, new[] { 1, 2, 110 }, 3);
 		field.GetComponent<Track>().BossCompatible = true;
-		Child("LootDrop", field, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(LootDropObject));
-		var still = Child("StillObjectSpawner", field, typeof(StillObjectSpawner)).GetComponent<StillObjectSpawner>();
+		GameScene.Obj("LootDrop", field, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(LootDropObject));
+		var still = GameScene.Obj("StillObjectSpawner", field, typeof(StillObjectSpawner)).GetComponent<StillObjectSpawner>();
 		still.SpawnName = "Magnet";
 		still.IsPooled = true;
 		GameObject cave = Piece("Cave01", 2, 40, new[] { 1 }, 3);
@@ -85,7 +85,7 @@ public static partial class Assets
 		t.BrimetroTrack = Path("track", g, length);
 		t.Objects = Slots("Objects", g, slots, length);
 		t.Currency = Slots("Currency", g, slots, length);
-		t.Coins = Child("Coins", g);
+		t.Coins = GameScene.Obj("Coins", g);
 		for (int level = 1; level <= 3; level++) Slots("L" + level, t.Coins, level * 2, length);
 		Slots("Traps", g, slots, length);
 		t.SpawnPoints = Slots("SpawnPoints", g, 1, length);
@@ -103,8 +103,8 @@ public static partial class Assets
 		p.Set = TrackDefinitions.TrackSet.one;
 		p.IsBrimetro = true;
 		p.Track = Path("Track", g, 30);
-		p.Platforms = Child("Platforms", g);
-		p.Triggers = Child("Triggers", g);
+		p.Platforms = GameScene.Obj("Platforms", g);
+		p.Triggers = GameScene.Obj("Triggers", g);
 		p.SpawnPoints = Slots("SpawnPoints", g, 2, 30);
 		p.Currency = Slots("Currency", g, 2, 30);
 		p.Objects = Slots("Objects", g, 3, 30);
@@ -129,7 +129,7 @@ public static partial class Assets
 		g.GetComponent<EnemyObjectSpawn>().mydef = def;
 		if (name == "Dracolich")
 		{
-			g.AddComponent<Dracolich>().mouth = Child("mouth", g).transform;
+			g.AddComponent<Dracolich>().mouth = GameScene.Obj("mouth", g).transform;
 			return g;
 		}
 		g.AddComponent<CharacterController2D>();
@@ -141,15 +141,15 @@ public static partial class Assets
 		physics.BasicTorque = new Vector2(-5, 5);
 		physics.BaseForceMode = ForceMode2D.Impulse;
 		var logic = g.AddComponent<GeneralAttackLogic>();
-		logic.Sprites = Child("Sprites", g);
+		logic.Sprites = GameScene.Obj("Sprites", g);
 		for (int i = 0; i < 3; i++)
 		{
-			GameObject part = Child("Part" + i, logic.Sprites, typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(SkeletonParts));
+			GameObject part = GameScene.Obj("Part" + i, logic.Sprites, typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(SkeletonParts));
 			part.tag = "Enemy";
 			part.transform.localPosition = new Vector3(0, i * 0.5f, 0);
 			part.GetComponent<Rigidbody2D>().isKinematic = true;
 		}
-		logic.Particle = Child("Particle", g, typeof(ParticleSystem));
+		logic.Particle = GameScene.Obj("Particle", g, typeof(ParticleSystem));
 		logic.Colliders = new[] { g.GetComponent<BoxCollider2D>() };
 		logic.Attacks = new[] { "attack1", "attack2" };
 		logic.UseRandomAttack = true;
@@ -158,7 +158,7 @@ public static partial class Assets
 		logic.AttackThreshold = 2;
 		logic.DeathFX = 50;
 		logic.DeathFX2 = 51;
-		if (name == "Mage") g.AddComponent<mageshot>().mageball = Child("mageball", g, typeof(SpriteRenderer)).transform;
+		if (name == "Mage") g.AddComponent<mageshot>().mageball = GameScene.Obj("mageball", g, typeof(SpriteRenderer)).transform;
 		return g;
 	}
 
@@ -168,9 +168,9 @@ public static partial class Assets
 		GameObject g = Item("ScaredVillager", typeof(CharacterController2D), typeof(EnemyController), typeof(SavedVillager));
 		var saved = g.GetComponent<SavedVillager>();
 		g.GetComponent<EnemyController>().normalizedHorizontalSpeed = 1;
-		saved.Monster = Child("Monster", g);
-		saved.Villager = Child("Villager", g);
-		saved.Particles = Child("Particles", g, typeof(ParticleSystem));
+		saved.Monster = GameScene.Obj("Monster", g);
+		saved.Villager = GameScene.Obj("Villager", g);
+		saved.Particles = GameScene.Obj("Particles", g, typeof(ParticleSystem));
 		saved.startrunspeed = 10;
 		saved.maxrunspeed = 12;
 		saved.minrunspeed = 4;
@@ -183,7 +183,7 @@ public static partial class Assets
 
 	static GameObject Path(string name, GameObject parent, float length)
 	{
-		GameObject g = Child(name, parent, typeof(Brimetro2D_Path));
+		GameObject g = GameScene.Obj(name, parent, typeof(Brimetro2D_Path));
 		g.GetComponent<Brimetro2D_Path>().pathVerts = new List<Vector2> { Vector2.zero, new Vector2(length, 0) };
 		return g;
 	}
@@ -191,15 +191,8 @@ public static partial class Assets
 	// n slots spread along the piece, a unit above the ground.
 	static GameObject Slots(string name, GameObject parent, int n, float length)
 	{
-		GameObject g = Child(name, parent);
-		for (int i = 0; i < n; i++) Child(name + i, g).transform.localPosition = new Vector3(length * (i + 1) / (n + 1), 1, 0);
-		return g;
-	}
-
-	static GameObject Child(string name, GameObject parent, params Type[] types)
-	{
-		var g = new GameObject(name, types);
-		g.transform.SetParent(parent.transform, false);
+		GameObject g = GameScene.Obj(name, parent);
+		for (int i = 0; i < n; i++) GameScene.Obj(name + i, g).transform.localPosition = new Vector3(length * (i + 1) / (n + 1), 1, 0);
 		return g;
 	}
 }
