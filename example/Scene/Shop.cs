@@ -91,7 +91,7 @@ public static partial class GameScene
 	static void BuildPowerUpShop()
 	{
 		EngineHost.AssetMode = true;
-		var row = new GameObject("PowerUpBtn").AddComponent<PowerUpBtn>();
+		var row = Add<PowerUpBtn>("PowerUpBtn", null);
 		GameObject r = row.gameObject;
 		row.ItemTitle = Add<Text>("ItemTitle", r);
 		row.ItemDesc = Add<Text>("ItemDesc", r);
@@ -146,10 +146,10 @@ public static partial class GameScene
 	static void BuildStats()
 	{
 		EngineHost.AssetMode = true;
-		var item = new GameObject("StatsItem").AddComponent<StatsItem>();
+		var item = Add<StatsItem>("StatsItem", null);
 		item.Title = Add<Text>("Title", item.gameObject);
 		item.Amount = Add<Text>("Amount", item.gameObject);
-		var loot = new GameObject("LootObject").AddComponent<LootObject>();
+		var loot = Add<LootObject>("LootObject", null);
 		loot.Icon = loot.gameObject.AddComponent<Image>();
 		EngineHost.AssetMode = false;
 
@@ -216,7 +216,7 @@ public static partial class GameScene
 	static void BuildItemScreens()
 	{
 		EngineHost.AssetMode = true;
-		var button = new GameObject("ItemButton").AddComponent<ItemButton>();
+		var button = Add<ItemButton>("ItemButton", null);
 		GameObject p = button.gameObject;
 		button.OwnedObject = Panel("OwnedObject", p);
 		button.EquippedObject = Panel("EquippedObject", p);
