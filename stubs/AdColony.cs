@@ -18,7 +18,7 @@ public static class AdColony
 
 	public static bool ShowVideoAd(string zoneId)
 	{
-		EngineHost.Report("ad shown: adcolony " + zoneId);
+		EngineHost.Print("ad shown: adcolony " + zoneId);
 		EngineHost.Schedule(0f, () => {
 			if (OnVideoStarted != null)
 				OnVideoStarted();

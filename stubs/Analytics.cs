@@ -12,12 +12,12 @@ namespace UnityEngine.Analytics
 			if (eventData != null)
 				foreach (KeyValuePair<string, object> pair in eventData)
 					values.Add(pair.Key + "=" + System.Convert.ToString(pair.Value, CultureInfo.InvariantCulture));
-			EngineHost.Report("analytics event: " + customEventName + " {" + string.Join(", ", values) + "}");
+			EngineHost.Print("analytics event: " + customEventName + " {" + string.Join(", ", values) + "}");
 		}
 
 		public static void Transaction(string productId, decimal amount, string currency, string receiptPurchaseData, string signature)
 		{
-			EngineHost.Report("analytics transaction: " + productId + " " + amount.ToString(CultureInfo.InvariantCulture) + " " + currency);
+			EngineHost.Print("analytics transaction: " + productId + " " + amount.ToString(CultureInfo.InvariantCulture) + " " + currency);
 		}
 	}
 }

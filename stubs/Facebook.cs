@@ -57,7 +57,7 @@ public static class FB
 			userId = EngineHost.Setting("FB_ID", "1");
 			userName = EngineHost.Setting("FB_NAME", "Player");
 			loggedIn = true;
-			EngineHost.Report("facebook login: " + userName + " (" + userId + ")");
+			EngineHost.Print("facebook login: " + userName + " (" + userId + ")");
 			if (callback != null)
 				callback(new FBResult(Json("user_id", userId), null));
 		});
@@ -66,7 +66,7 @@ public static class FB
 	public static void Logout()
 	{
 		Reset();
-		EngineHost.Report("facebook logout");
+		EngineHost.Print("facebook logout");
 	}
 
 	/// <summary>A fresh engine is a new program: nobody signed in.</summary>
@@ -98,7 +98,7 @@ public static class FB
 		if (!loggedIn) {
 			result = new FBResult(string.Empty, "not logged in");
 		} else if (method == Facebook.HttpMethod.POST) {
-			EngineHost.Report("facebook post: " + path);
+			EngineHost.Print("facebook post: " + path);
 			result = new FBResult(Json("success", true), null);
 		} else if (path == "me") {
 			result = new FBResult(JsonConvert.SerializeObject(new Dictionary<string, object> { { "id", userId }, { "name", userName } }), null);

@@ -70,7 +70,7 @@ namespace UnityEngine
 			long kept;
 			if (!best.TryGetValue(id, out kept) || score > kept)
 				best[id] = score;
-			EngineHost.Report("score reported: " + id + " " + score + " (best " + best[id] + ")");
+			EngineHost.Print("score reported: " + id + " " + score + " (best " + best[id] + ")");
 			EngineHost.Schedule(0f, () => {
 				if (callback != null)
 					callback(true);
@@ -80,9 +80,9 @@ namespace UnityEngine
 		public static void ShowLeaderboardUI()
 		{
 			if (best.Count == 0)
-				EngineHost.Report("leaderboard: no scores");
+				EngineHost.Print("leaderboard: no scores");
 			foreach (KeyValuePair<string, long> pair in best)
-				EngineHost.Report("leaderboard " + pair.Key + ": " + pair.Value);
+				EngineHost.Print("leaderboard " + pair.Key + ": " + pair.Value);
 		}
 	}
 }

@@ -14,7 +14,7 @@ public class PlayMakerFSM : MonoBehaviour {
 	/// Reports the event; no state graph runs.
 	/// </summary>
 	public void SendEvent (string eventName) {
-		EngineHost.Report("PlayMaker event " + eventName + " to " + gameObject.name + " (" + FsmName + ")");
+		EngineHost.Print("PlayMaker event " + eventName + " to " + gameObject.name + " (" + FsmName + ")");
 	}
 
 	/// <summary>

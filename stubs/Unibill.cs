@@ -129,7 +129,7 @@ namespace Unibill
 				reason = "unknown product";
 			}
 			EngineHost.Schedule(0f, () => {
-				EngineHost.Report("purchase refused: " + id + " (" + reason + ")");
+				EngineHost.Print("purchase refused: " + id + " (" + reason + ")");
 				if (onPurchaseFailed != null)
 					onPurchaseFailed(new PurchaseFailedEvent(item, reason));
 			});
@@ -138,7 +138,7 @@ namespace Unibill
 		public static void restoreTransactions()
 		{
 			EngineHost.Schedule(0f, () => {
-				EngineHost.Report("transactions restored: none");
+				EngineHost.Print("transactions restored: none");
 				if (onTransactionsRestored != null)
 					onTransactionsRestored(true);
 			});
@@ -159,7 +159,7 @@ namespace Unibill
 				throw new ArgumentException("unknown product: " + id);
 			int count = GetPurchaseCount(item) + 1;
 			counts[id] = count;
-			EngineHost.Report("purchase completed by test: " + id);
+			EngineHost.Print("purchase completed by test: " + id);
 			if (onPurchaseCompleteEvent != null)
 				onPurchaseCompleteEvent(new PurchaseEvent(item, true, "test-receipt-" + id + "-" + count));
 		}

@@ -33,7 +33,7 @@ namespace UnityEngine.Advertisements
 
 		public static void Show(string placement, ShowOptions options)
 		{
-			EngineHost.Report("ad shown: unity ads " + (placement ?? "default"));
+			EngineHost.Print("ad shown: unity ads " + (placement ?? "default"));
 			EngineHost.Schedule(3f, () => {
 				if (options != null && options.resultCallback != null)
 					options.resultCallback(ShowResult.Finished);

@@ -37,7 +37,7 @@ public static class IYoutubeBinding
 
 	public static bool PlayVideo(string url, string quality)
 	{
-		EngineHost.Report("youtube video played: " + url + " (" + quality + ")");
+		EngineHost.Print("youtube video played: " + url + " (" + quality + ")");
 		EngineHost.Schedule(0f, () => {
 			if (IYoutubeDelegate.Instance != null)
 				IYoutubeDelegate.Instance.Raise(IYoutubeDelegate.MPMoviePlaybackState.MPMoviePlaybackStatePlaying);

@@ -47,7 +47,6 @@ namespace UnityEngine
 			Lines.Add(line);
 			if (Echo) Console.WriteLine(line);
 		}
-		public static void Report(string line) { Print(line); }
 		public static string Setting(string name, string fallback)
 		{
 			string v = Environment.GetEnvironmentVariable(name);

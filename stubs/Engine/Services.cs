@@ -81,10 +81,10 @@ namespace UnityEngine
 		}
 		public static string version { get { return "1.0"; } }
 		public static int targetFrameRate = -1;
-		public static void OpenURL(string url) { EngineHost.Report("OpenURL: " + url); }
+		public static void OpenURL(string url) { EngineHost.Print("OpenURL: " + url); }
 		public static void LoadLevel(int index) { EngineHost.LoadLevel(index); }
 		public static AsyncOperation LoadLevelAdditiveAsync(int index) { return new AsyncOperation(index); }
-		public static void Quit() { EngineHost.Report("Application.Quit"); }
+		public static void Quit() { EngineHost.Print("Application.Quit"); }
 	}
 
 	public class YieldInstruction { }
