@@ -75,7 +75,6 @@ namespace UnityEngine
 
 		public static void RegisterScene(int index, Action build) { scenes[index] = build; }
 		public static void RegisterAsset(string path, Object asset) { assets[path] = asset; }
-		internal static Object Asset(string path) { return assets.TryGetValue(path, out Object o) ? o : null; }
 
 		/// <summary>Builds scene n as the engine loads a scene: every new object gets Awake and OnEnable once all are built.</summary>
 		public static void BuildScene(int index)
@@ -549,10 +548,9 @@ namespace UnityEngine
 
 		// ---- resources ----
 
-		internal static Object LoadResource(string path, Type type)
+		internal static Object LoadResource(string path)
 		{
-			Object asset = Asset(path);
-			if (asset != null) return asset;
+			if (assets.TryGetValue(path, out Object asset)) return asset;
 			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
 			if (!File.Exists(file)) return null;
 			string className = Path.GetFileName(path);

@@ -68,9 +68,7 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		public static Object Load(string path) { return EngineHost.LoadResource(path, typeof(Object)); }
-		public static Object Load(string path, Type type) { return EngineHost.LoadResource(path, type); }
-		public static T Load<T>(string path) where T : Object { return EngineHost.LoadResource(path, typeof(T)) as T; }
+		public static Object Load(string path) { return EngineHost.LoadResource(path); }
 	}
 
 	public static class Application
