@@ -14,6 +14,9 @@ public class Commands
 {
 	public bool Quitted { get; private set; }
 
+	// A completed real-money purchase's rewards (PurchaseManager.onPurchased): only the store gives them.
+	static readonly string[] PaidOnly = { "PurchaseManager AwardGold", "DataManager GotMultiplier" };
+
 	/// <summary>Runs one command line; false once the program should end.</summary>
 	public bool Run(string line)
 	{
@@ -46,6 +49,11 @@ public class Commands
 				Say("Unknown command: " + line.Trim());
 				return true;
 			}
+			if (PaidOnly.Contains(words[0].Split('#')[0] + " " + words[1]))
+			{
+				Say(words[0] + " " + words[1] + ": the item must be bought (PurchaseManager BuyGold)");
+				return true;
+			}
 			Component c = Find(words[0]);
 			if (c == null) return true;
 			string arg = words.Length > 2 ? string.Join(" ", words.Skip(2)) : null;
@@ -57,7 +65,7 @@ public class Commands
 				default: Call(c, words[1], arg); break;
 			}
 		}
-		catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is OverflowException)
+		catch (Exception e) when (e is FormatException || e is InvalidCastException || e is ArgumentException || e is IndexOutOfRangeException || e is OverflowException)
 		{
 			Say("Bad command: " + line.Trim() + " (" + e.Message + ")");
 		}
@@ -126,6 +134,7 @@ public class Commands
 			else if (c is Button b) Say("  " + where + "Button " + (b.interactable ? "interactable" : "not interactable"));
 			else if (c is Slider s) Say("  " + where + "Slider " + s.value.ToString("0.###", CultureInfo.InvariantCulture));
 			else if (c is Toggle o) Say("  " + where + "Toggle " + (o.isOn ? "on" : "off"));
+			else if (c is Image i && i.sprite != null) Say("  " + where + "Image " + i.sprite.name);
 		}
 	}
 

@@ -205,6 +205,7 @@ public class RunTests
 		Assert.False(modal.villager.activeSelf);
 		Assert.True(end.GetComponent<Animator>().GetBool("newhigh"));
 		Assert.True(end.SharePanel.activeSelf);
+		Assert.Equal("sp" + end.PHOTOID, end.SharePanel.GetComponent<highscorepanel>().ShareImage.sprite.name);
 
 		game.Run("endgamescripts disable", "DataManager startrun", "wait 45", "DataManager endrun 100", "endgamescripts enable", "wait 0.04");
 		Assert.Equal("45 sec", end.RunTime.text);

@@ -303,7 +303,9 @@ public class ShopTests
 		RunHistory.Instance.HighScore = 999;
 		LootItems.Instance.ReturnItem(5).Owned = true;
 		Data.RuneCount = 3;
-		game.Run("DataManager SaveData 0", "wait 1", "DataManager GotMultiplier", "quit");
+		game.Run("DataManager SaveData 0", "wait 1");
+		Unibiller.CompletePurchaseForTest(Unibiller.AllPurchasableItems[3].Id);
+		game.Run("quit");
 		game.Launch();
 		Assert.Equal(new[] { 1234, 2, 77, 999, 3 }, new[] { Inv.Gold, Inv.CurrentRuneLevel, RunHistory.Instance.TotalDistance, RunHistory.Instance.HighScore, Data.RuneCount });
 		Assert.True(Inv.AllArmors[4].Owned && Data.hasmultiplier && Data.Purchased);

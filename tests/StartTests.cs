@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using Unibill;
 using UnityEngine;
 using Xunit;
 
@@ -24,6 +26,21 @@ public class StartTests
 		Assert.Equal((gold + 100).ToString("#,##0"), ShownGold(game));
 		game.Run("DataManager startrun", "wait 5", "DataManager endrun 100", "quit");
 		Assert.DoesNotContain(EngineHost.Lines, l => l.StartsWith("Error"));
+	}
+
+	[Fact]
+	public void CommandsRefuseAPurchasesRewardsAndABadArgumentAndGoOn()
+	{
+		using var game = new TestGame();
+		var inv = InventorySystem.Instance;
+		int gold = inv.Gold;
+		game.Run("PurchaseManager AwardGold " + Unibiller.AllPurchasableItems[1].Id, "DataManager GotMultiplier", "SingleItemDisplay InitItem 3");
+		Assert.Equal(2, EngineHost.Lines.Count(l => l.EndsWith(": the item must be bought (PurchaseManager BuyGold)")));
+		Assert.Contains(EngineHost.Lines, l => l.StartsWith("Bad command: SingleItemDisplay InitItem 3"));
+		Assert.True(inv.Gold == gold && !DataManager.Instance.hasmultiplier && !DataManager.Instance.Purchased);
+		Assert.False(ES2.Load<bool>("Misc.jo?tag=multiplier") || ES2.Load<bool>("Misc.jo?tag=purchased"));
+		game.Run("ScreenManager SwitchScreen 1", "key G", "wait 0.1");
+		Assert.Equal(gold + 100, inv.Gold);
 	}
 
 	/// <summary>The main menu's gold bar, once the menu opens.</summary>

@@ -52,6 +52,11 @@ public static partial class GameScene
 		var card = checker.gameObject.AddComponent<highscorepanel>();
 		card.ShareImage = Add<Image>("ShareImage", checker.gameObject);
 		card.Score = Add<Text>("Score", checker.gameObject);
+		card.sp1 = new Sprite { name = "sp1" };
+		card.sp2 = new Sprite { name = "sp2" };
+		card.sp3 = new Sprite { name = "sp3" };
+		card.sp4 = new Sprite { name = "sp4" };
+		card.sp5 = new Sprite { name = "sp5" };
 		card.es = EndGame;
 		EndGame.SharePanel = checker.gameObject;
 
