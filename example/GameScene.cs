@@ -109,7 +109,6 @@ public static partial class GameScene
 	static void BuildCameras()
 	{
 		var follow = Add<SmoothFollow>("SmoothFollow", null);
-		follow.tag = "MainCamera";
 		follow.gameObject.transform.position = new Vector3(0, 0, -10);
 		follow.cameraOffset = new Vector3(0, 0, 10);
 		follow.chartarget = Prisalia.transform;

@@ -9,7 +9,7 @@ public static class Start
 
 	public static void Boot()
 	{
-		GameWebServer.Start(EngineHost.Setting("GAME_WEB", "http://127.0.0.1:8089/"));
+		GameWebServer.Start(EngineHost.GameWeb);
 		Assets.Register();
 		EngineHost.RegisterScene(0, LoadingScene.Build);
 		EngineHost.RegisterScene(1, GameScene.Build);

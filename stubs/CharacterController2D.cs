@@ -4,10 +4,10 @@ using UnityEngine;
 
 public class CharacterController2D : MonoBehaviour {
 
-	// Nothing raises these: there are no colliders to hit.
-	public event Action<RaycastHit2D> onControllerCollidedEvent;
-	public event Action<Collider2D> onTriggerEnterEvent;
-	public event Action<Collider2D> onTriggerExitEvent;
+	// Nothing raises these: there are no colliders to hit, so no listener is kept.
+	public event Action<RaycastHit2D> onControllerCollidedEvent { add { } remove { } }
+	public event Action<Collider2D> onTriggerEnterEvent { add { } remove { } }
+	public event Action<Collider2D> onTriggerExitEvent { add { } remove { } }
 
 	/// <summary>
 	/// The last move over the Time.deltaTime it was made in.

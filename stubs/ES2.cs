@@ -91,7 +91,7 @@ public static class ES2 {
 		protected override List<MemberInfo> GetSerializableMembers(Type objectType) {
 			List<MemberInfo> members = new List<MemberInfo>();
 			foreach (FieldInfo f in objectType.GetFields(BindingFlags.Public | BindingFlags.Instance)) {
-				if (f.IsInitOnly || f.IsNotSerialized || IsEngineObject(f.FieldType))
+				if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || IsEngineObject(f.FieldType))
 					continue;
 				if (typeof(UnityEngine.Object).IsAssignableFrom(f.DeclaringType) && f.DeclaringType.Assembly == typeof(UnityEngine.Object).Assembly)
 					continue;

@@ -24,13 +24,6 @@ public class PlayMakerFSM : MonoBehaviour {
 		foreach (PlayMakerFSM fsm in FindObjectsOfType<PlayMakerFSM>())
 			fsm.SendEvent(eventName);
 	}
-
-	/// <summary>
-	/// Sets a variable from text; see FsmVariables.SetVariable.
-	/// </summary>
-	public void SetVariable (string variableName, string value) {
-		FsmVariables.SetVariable(variableName, value);
-	}
 }
 
 public class PlayMakerGlobals {

@@ -87,7 +87,8 @@ namespace Unibill
 		public static event Action<bool> onTransactionsRestored;
 		public static event Action<PurchaseFailedEvent> onPurchaseFailed;
 		public static event Action<PurchaseEvent> onPurchaseCompleteEvent;
-		public static event Action<PurchasableItem> onPurchaseDeferred;
+		// No purchase is ever deferred here, so no listener is kept.
+		public static event Action<PurchasableItem> onPurchaseDeferred { add { } remove { } }
 
 		static readonly List<PurchasableItem> items = new List<PurchasableItem>();
 		static readonly Dictionary<string, int> counts = new Dictionary<string, int>();
@@ -99,7 +100,6 @@ namespace Unibill
 			onTransactionsRestored = null;
 			onPurchaseFailed = null;
 			onPurchaseCompleteEvent = null;
-			onPurchaseDeferred = null;
 			items.Clear();
 			counts.Clear();
 		}

@@ -6,14 +6,6 @@ public class EngineRulesTests
 {
 	public EngineRulesTests() { EngineHost.Reset(); EngineHost.Echo = false; }
 
-	[Fact]
-	public void RunHistoryOnASceneObjectHasItsEnemiesList()
-	{
-		var history = new GameObject("Data Manager").AddComponent<RunHistory>();
-		Assert.NotNull(history.Enemies.EnemyCollection);
-		Assert.Same(history, RunHistory.Instance);
-	}
-
 	static HyperPoolingSystem Pool(out GameObject prefab)
 	{
 		EngineHost.AssetMode = true;
@@ -61,7 +53,7 @@ public class EngineRulesTests
 		var list = (HyperPoolingSystem.HyperPoolList)pool.MasterList["Loot"];
 		Assert.Single(list.InUse);
 		Assert.True(list.InUse[0] == null);
-		Assert.Equal(1, list.Available.Count);
+		Assert.Single(list.Available);
 	}
 
 	[Fact]

@@ -83,8 +83,8 @@ public class ServiceTests
 	{
 		using var game = new TestGame();
 		game.Run("fbpanelCheck enable", "highscorechecker enable");
-		var panel = Object.FindObjectOfType<fbpanelCheck>();
-		var checker = Object.FindObjectOfType<highscorechecker>();
+		var panel = TestGame.Get<fbpanelCheck>();
+		var checker = TestGame.Get<highscorechecker>();
 		Assert.True(panel.login.activeSelf && checker.loginbutton.activeSelf);
 		game.Run("fbpanelCheck Login", "highscorechecker Login", "wait 0.1");
 		Assert.True(panel.logout.activeSelf && panel.share.activeSelf && panel.LeaderGroup.activeSelf && !panel.login.activeSelf);
@@ -95,7 +95,7 @@ public class ServiceTests
 		game.Launch();
 		game.Run("wait 0.1", "settingsCheck enable");
 		Assert.True(FB.IsLoggedIn);
-		Assert.True(Object.FindObjectOfType<settingsCheck>().logout.activeSelf);
+		Assert.True(TestGame.Get<settingsCheck>().logout.activeSelf);
 		game.Run("settingsCheck Logout", "quit");
 		Assert.Equal("", PlayerPrefs.GetString("fblogin"));
 		game.Launch();
@@ -110,7 +110,7 @@ public class ServiceTests
 		game.Run("FBManager Login", "set GamePlayManager Char Prisalia", "DataManager startrun", "wait 6", "DataManager endrun 100", "wait 1");
 		Assert.True(Said("facebook post: me/Scores"));
 		game.Run("fbpanelCheck enable", "wait 0.5");
-		FBLeader row = Object.FindObjectOfType<FBLeader>();
+		FBLeader row = TestGame.Get<FBLeader>();
 		Assert.Single(Object.FindObjectsOfType<FBLeader>());
 		Assert.Equal(new[] { "1", "Player", ActiveRunData.Instance.Score.ToString("#,##0") }, new[] { row.position.text, row.fname.text, row.score.text });
 
@@ -124,7 +124,7 @@ public class ServiceTests
 	{
 		using var game = new TestGame();
 		game.Run("highscorechecker enable", "ShareButton ShareImage", "wait 0.2");
-		var screen = Object.FindObjectOfType<ShareScreen>();
+		var screen = TestGame.Get<ShareScreen>();
 		Assert.True(Said("facebook login: Player (1)"));
 		Assert.True(screen.ShareImage.gameObject.activeSelf);
 		Assert.Equal(1024, screen.ShareImage.sprite.texture.width);
@@ -213,7 +213,7 @@ public class ServiceTests
 		game.Run("TutorialScripts EnableContinue", "TutorialScripts stopTime", "TutorialScripts pressedContinue", "TutTextProp SetText Jump!");
 		Assert.False(TutorialScripts.Instance.ContBtn.activeSelf);
 		Assert.Equal(1, Time.timeScale);
-		Assert.Equal("Jump!", Object.FindObjectOfType<TutTextProp>().txt.text);
+		Assert.Equal("Jump!", TestGame.Get<TutTextProp>().txt.text);
 	}
 
 	[Fact]

@@ -9,7 +9,6 @@ public class TrackTests
 	static TestGame Endless()
 	{
 		var game = new TestGame();
-		Random.InitState(8);
 		game.Run("set GamePlayManager CharacterLoaded true", "wait 1", "DataManager startrun", "wait 1");
 		return game;
 	}
@@ -85,7 +84,7 @@ public class TrackTests
 		for (int i = 0; i < 200 && piece.ID != -10; i++) piece = Next().next;
 		Assert.Equal(-10, piece.ID);
 		EngineHost.Frames(0.5f);
-		var boss = Object.FindObjectOfType<Dracolich>();
+		var boss = TestGame.Get<Dracolich>();
 		Assert.Equal("Dracolich", boss.name);
 		Assert.Equal(piece.SpawnPoints.transform.position, boss.transform.position);
 		for (int i = 0; i < 3; i++) Assert.Equal(-10, Next().next.ID);
@@ -114,9 +113,8 @@ public class TrackTests
 	public void RunnerTrackRunsJumpsEndsAndStartsAgain()
 	{
 		using var game = new TestGame();
-		Random.InitState(8);
-		var manager = Object.FindObjectOfType<GamePlayManager>();
-		var runner = Object.FindObjectOfType<TrackManager>();
+		var manager = TestGame.Get<GamePlayManager>();
+		var runner = TestGame.Get<TrackManager>();
 		Transform player = GameScene.Prisalia.transform;
 		game.Run("GamePlayManager ResetButton", "wait 2");
 		Assert.Equal(new[] { 0f, 30f }, runner.spawnedterrains.Select(p => p.transform.position.x));
@@ -148,7 +146,7 @@ public class TrackTests
 		Assert.Equal(2, GameObject.FindGameObjectsWithTag("Pieces").Length);
 
 		game.Run("duplicateLogic OnTriggerEnter2D Prisalia", "duplicateLogic OnTriggerEnter2D Prisalia", "wait 0.1");
-		var spawner = Object.FindObjectOfType<SpawnManager>();
+		var spawner = TestGame.Get<SpawnManager>();
 		Assert.Equal(new[] { 20f, 40f }, spawner.spawnedterrains.Select(t => t.transform.position.x));
 		Assert.Equal("Distance: " + Mathf.RoundToInt(player.position.x * 0.5f) + "m", spawner.dist.text);
 		game.Run("PitDeath OnTriggerEnter2D Prisalia");
@@ -234,11 +232,11 @@ public class TrackTests
 
 		GameScene.Data.hasmultiplier = true;
 		game.Run("PetSpawner SpawnPet", "PetSpawner SpawnPet", "wait 0.1");
-		Assert.Equal("DaimyoPet(Clone)", Object.FindObjectOfType<PetSpawner>().transform.GetChild(0).name);
+		Assert.Equal("DaimyoPet(Clone)", TestGame.Get<PetSpawner>().transform.GetChild(0).name);
 		Assert.Single(Object.FindObjectsOfType<PetController>());
 
 		Next();
-		var loot = Object.FindObjectOfType<LootDropObject>();
+		var loot = TestGame.Get<LootDropObject>();
 		Assert.NotNull(loot.ren.sprite);
 		game.Run("LootDropObject OnTriggerEnter2D Prisalia");
 		Assert.Contains(loot.ID, ActiveRunData.Instance.LootIDs);
@@ -259,7 +257,7 @@ public class TrackTests
 		game.Run("MainCamProp SetSmoothEnable false", "wait 1");
 		Assert.Equal(x, cam.position.x);
 
-		Transform slide = Object.FindObjectOfType<bgCam>().transform;
+		Transform slide = TestGame.Get<bgCam>().transform;
 		Assert.True(slide.position.x > 20 && slide.position.y < -20);
 		Transform bg = GameScene.Data.BGCam.transform;
 		Assert.Equal(0, bg.position.x);
@@ -273,7 +271,7 @@ public class TrackTests
 	public void MeshIsBuiltFromTheColliderOutlineOnce()
 	{
 		using var game = new TestGame();
-		var outline = Object.FindObjectOfType<generateMesh>();
+		var outline = TestGame.Get<generateMesh>();
 		game.Run("generateMesh generate");
 		Mesh mesh = outline.GetComponent<MeshFilter>().mesh;
 		Assert.Equal(outline.GetComponent<PolygonCollider2D>().points.Length, mesh.vertices.Length);

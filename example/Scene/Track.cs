@@ -28,7 +28,7 @@ public static partial class GameScene
 		Prisalia.AddComponent<BoxCollider2D>();
 		var weapon = Add<PlayerWeapon>("PlayerWeapon", Prisalia);
 		weapon.tag = "PlayerWeapon";
-		weapon.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+		weapon.gameObject.AddComponent<BoxCollider2D>();
 
 		// The runner track, SpawnManager with its first terrain, and the pit.
 		var runner = Add<TrackManager>("TrackManager", null);

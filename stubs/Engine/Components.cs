@@ -1,5 +1,6 @@
 // Stand-in for the engine's built-in components and assets: they hold their data; no renderer, no
-// physics (raycasts hit nothing), no animation graphs. AudioSource prints the clips it starts and stops.
+// animation graphs. Of physics only gravity: a Rigidbody2D falls and moves by its velocity; colliders
+// touch nothing and raycasts hit nothing. AudioSource prints the clips it starts and stops.
 using System;
 using System.Collections.Generic;
 
@@ -53,15 +54,12 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		[NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-		[NonSerialized] public string lastPlayed;
-		public float speed = 1;
 		public void SetTrigger(string name) { parameters[name] = true; }
 		public void ResetTrigger(string name) { parameters[name] = false; }
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
 		public void SetInteger(string name, int value) { parameters[name] = value; }
 		public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
-		public void Play(string state) { lastPlayed = state; }
 	}
 
 	public struct AnimatorStateInfo
@@ -76,17 +74,7 @@ namespace UnityEngine
 		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 	}
 
-	public class Camera : Behaviour
-	{
-		public static Camera main
-		{
-			get
-			{
-				GameObject g = GameObject.FindGameObjectWithTag("MainCamera");
-				return g == null ? null : g.GetComponent<Camera>();
-			}
-		}
-	}
+	public class Camera : Behaviour { }
 
 	public class Texture2D : Object
 	{
@@ -185,20 +173,15 @@ namespace UnityEngine
 		}
 	}
 
-	public class Collider2D : Behaviour
-	{
-		public bool isTrigger;
-		public Vector2 offset;
-	}
-	public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; }
-	public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
+	public class Collider2D : Behaviour { }
+	public class BoxCollider2D : Collider2D { }
+	public class CircleCollider2D : Collider2D { }
 	public class PolygonCollider2D : Collider2D { public Vector2[] points = new Vector2[0]; }
 
 	public struct RaycastHit2D
 	{
 		public Collider2D collider;
 		public Vector2 point, normal;
-		public float distance;
 		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
 
@@ -223,7 +206,7 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>No physics here: queries find nothing.</summary>
+	/// <summary>Gravity for Rigidbody2D; queries find nothing.</summary>
 	public static class Physics2D
 	{
 		public static Vector2 gravity = new Vector2(0, -9.81f);

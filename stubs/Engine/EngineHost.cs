@@ -52,6 +52,8 @@ namespace UnityEngine
 			string v = Environment.GetEnvironmentVariable(name);
 			return string.IsNullOrEmpty(v) ? fallback : v;
 		}
+		/// <summary>The address of the game's web server stand-in, which the start runs on this machine.</summary>
+		public static string GameWeb { get { return Setting("GAME_WEB", "http://127.0.0.1:8089/"); } }
 		public static void Schedule(float unscaledSeconds, Action action)
 		{
 			scheduled.Add(new KeyValuePair<double, Action>(Time.realtime + unscaledSeconds, action));
@@ -443,11 +445,11 @@ namespace UnityEngine
 		}
 		static bool IsSerializableClass(Type t)
 		{
-			return t.IsClass && !t.IsAbstract && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly;
+			return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly;
 		}
 		static bool Serialized(FieldInfo f)
 		{
-			if (f.IsStatic || f.IsNotSerialized || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
+			if (f.IsStatic || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
 			if (f.DeclaringType.Assembly == typeof(EngineHost).Assembly) return true;
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
 		}

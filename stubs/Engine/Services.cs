@@ -166,7 +166,6 @@ namespace UnityEngine
 			next.Clear();
 		}
 		internal static void Reset() { next.Clear(); down.Clear(); up.Clear(); }
-		public static bool GetKey(KeyCode k) { return down.Contains(k); }
 		public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
 		public static bool GetKeyUp(KeyCode k) { return up.Contains(k); }
 	}

@@ -41,7 +41,7 @@ namespace UnityEngine
 		{
 			var uri = new Uri(url);
 			if (!uri.Host.EndsWith(".example")) return url;
-			return EngineHost.Setting("GAME_WEB", "http://127.0.0.1:8089/").TrimEnd('/') + uri.PathAndQuery;
+			return EngineHost.GameWeb.TrimEnd('/') + uri.PathAndQuery;
 		}
 
 		public bool isDone
