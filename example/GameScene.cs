@@ -37,7 +37,7 @@ public static partial class GameScene
 	static partial void BuildShopScreens();
 	static partial void BuildServiceParts();
 
-	// "Data Manager": InventorySystem first, as its Start must run before DataManager's.
+	// "Data Manager": InventorySystem, then DataManager.
 	static void BuildData()
 	{
 		GameObject g = Obj("Data Manager", null);

@@ -34,6 +34,9 @@ public class AdManager : MonoBehaviour {
     {
         if (hasProviders)
         {
+            // Audio stays paused until Videocompleted or a final Videofailed resumes it; paused first,
+            // since a provider may report failure during ShowVideo.
+            AudioManager.Instance.PauseAudio(true);
 
             if (SingleProvider)
             {
@@ -59,8 +62,6 @@ public class AdManager : MonoBehaviour {
                     lastIndex++;
                 }
             }
-            // Audio stays paused until Videocompleted or a final Videofailed resumes it.
-            AudioManager.Instance.PauseAudio(true);
         }
         else
         {
@@ -92,6 +93,7 @@ public class AdManager : MonoBehaviour {
 
     public void Videocompleted(VideoResults results)
     {
+        intry = false;
         if (OnVideoCompleted != null)
         {
             OnVideoCompleted(results);

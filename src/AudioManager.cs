@@ -146,9 +146,9 @@ public class AudioManager : MonoBehaviour {
                 }
             }
 
-            // Any value other than exactly 1 stops and mutes both music sources. A value of 1
-            // restarts background clip 1.
-            if (bg == 1)
+            // Exactly 0 stops and mutes both music sources. Any other value restarts background
+            // clip 1 at that volume.
+            if (bg != 0)
                 PlayClip(1, AudioType.bg, 1);
             else {
                 bgSource1.GetComponent<AudioSource>().Stop();
@@ -324,6 +324,7 @@ public class AudioManager : MonoBehaviour {
             _as.volume = Mathf.Lerp(startv, endv, lerpamount);
             yield return null;
         }
+        _as.volume = endv;
         yield return null;
 
         CurrentBGTrack = obj.source;

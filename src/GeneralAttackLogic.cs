@@ -219,6 +219,8 @@ public class GeneralAttackLogic : MonoBehaviour {
 			break;
 		
 		case "CONTINUE":
+			// A dying enemy stays down.
+			if(this.indeath) break;
 			gameObject.SendMessage("moveCharacters",true,SendMessageOptions.DontRequireReceiver);
 			anim.SetInteger("charstate",1);
 			this._State = CurrentState.Run;

@@ -82,9 +82,8 @@ public class InventorySystem : MonoBehaviour {
 
 		//ID Hashtables
 		PetSets = new Hashtable();
-		// Start runs after Awake, so a load that fills ArmorSets before Start has it replaced here
-		// with an empty table.
-		ArmorSets = new Hashtable();
+		// A load may fill ArmorSets before Start runs; that table is kept.
+		if(ArmorSets == null) ArmorSets = new Hashtable();
 
 
 

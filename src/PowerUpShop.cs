@@ -141,7 +141,7 @@ public class PowerUpShop : MonoBehaviour {
 			}
 			break;
 		case 2:
-			if (InventorySystem.Instance.CurrentHealthLevel < InventorySystem.Instance.MaxGoldLevel) {
+			if (InventorySystem.Instance.CurrentHealthLevel < InventorySystem.Instance.MaxHealthLevel) {
 					if (gold >= InventorySystem.Instance.CurrentHealthCost) {
 							canbuy = true;
 				}

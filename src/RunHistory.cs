@@ -179,7 +179,7 @@ public class RunHistory : MonoBehaviour
 			
 			for(int i =0; i < d.Objects.ObjectCollection.Count; i++)
 			{
-				RunObject o = (RunObject)ObjectLookup[d.Objects.ObjectCollection[i].ID];
+				RunObject o = Objects.ObjectCollection[i];
 				o.Kills += d.Objects.ObjectCollection[i].Kills;
 				o.Points += d.Objects.ObjectCollection[i].Points;
 				o.Spawns += d.Objects.ObjectCollection[i].Spawns;

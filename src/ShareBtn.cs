@@ -60,6 +60,8 @@ public class ShareButton : MonoBehaviour {
 
 						if(result.Error == null) {
 							RunShareEnd(true, "Image Uploaded");
+						} else {
+							RunShareEnd(false, "Error: " + result.Error);
 						}
 						inshare = false;
 					}, wwwForm);

@@ -68,9 +68,9 @@ public class SpawnManager : MonoBehaviour
 		// from the previous batch.
 		currentcount = 1;				// Set current counter to 1
 
-		// Only the single oldest piece is removed per call; StartingTerrain is destroyed on the
-		// first removal and skipped afterwards.
-		if(spawnedterrains.Count > 1)                          //  If the terrains spawned is more than one, Destroy the first one so that every time terrains doesn't keep on increasing
+		// The oldest pieces are removed until no more than count remain, as count new ones follow;
+		// StartingTerrain is destroyed on the first removal and skipped afterwards.
+		while(spawnedterrains.Count > count)                          //  While more terrains than count are spawned, Destroy the first one so that every time terrains doesn't keep on increasing
 		{
 			GameObject tempTerrain = spawnedterrains[0];
 			Destroy(tempTerrain);

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Track piece in the endless level. ID 0 is the starter, -1 the tutorial piece, -10 the boss
-/// track; pieces below -1 skip the spawn lists and leave rune chance at zero.
+/// track; pieces below -1 leave rune chance at zero.
 /// </summary>
 public class Track : MonoBehaviour 
 {
@@ -79,10 +79,10 @@ public class Track : MonoBehaviour
 		// Length is the x of the last path vertex, so the path must start at local x 0 and end
 		// furthest right; an empty path throws here.
 		TrackLength = f.pathVerts[last-1].x;//get the x length or just this
+		SetObjectList();//these are the items spawned
+		SetBreakables();//this list is going to be part of a lsit system to pick random itesm
+		SetTraps();
 		if(ID >= -1){
-			SetObjectList();//these are the items spawned
-			SetBreakables();//this list is going to be part of a lsit system to pick random itesm
-			SetTraps();
 			setRChance();
 		}
 		spawnedObjects = new List<GameObject>();//this lsit is to be destroyed
@@ -304,7 +304,7 @@ public class Track : MonoBehaviour
 		int chance = 50;
 		if(Objects == null)
 		{
-			Transform t = transform.FindChild("Objects")as Transform;
+			Objects = transform.FindChild("Objects").gameObject;
 		}
 		if(Objects.transform.childCount > 0)
 		{

@@ -141,10 +141,10 @@ public class TrackManager : MonoBehaviour {
     void destroyTracks()
     {
         StopCoroutine("spawnpieces");
-        for (int i = 0; i < spawnedterrains.Count; i++)
+        for (int i = spawnedterrains.Count - 1; i >= 0; i--)
         {
             GameObject g = spawnedterrains[i];
-            spawnedterrains.RemoveAt(0);
+            spawnedterrains.RemoveAt(i);
             GameObject.Destroy(g);
         }
 

@@ -58,7 +58,7 @@ public class TrackPiece : MonoBehaviour {
             TrackLength = path.pathVerts[count - 1].x;
         }
         
-        cleanupObjects = new List<GameObject>();
+        cleanupObjects = cleanupObjects ?? new List<GameObject>();
 
         // A piece may be followed by any level up to its EndLevel, plus "all"; for example,
         // EndLevel two allows all, one and two. Any other EndLevel adds nothing.

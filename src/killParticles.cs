@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Removes this object TimeToKill seconds after it starts.
+/// Removes this object TimeToKill seconds after it is enabled, each time a pool hands it out.
 /// </summary>
 public class killParticles : MonoBehaviour {
 
@@ -11,7 +11,7 @@ public class killParticles : MonoBehaviour {
     public bool UsePooling;
 
 	// Use this for initialization
-	void Start () {
+	void OnEnable () {
         StartCoroutine("kill");
 	}
 	
@@ -25,10 +25,10 @@ public class killParticles : MonoBehaviour {
         // The flag picks between Destroy and giving the object back to the pool.
         if (UsePooling)
         {
-            Destroy(this.gameObject);
+            HyperPoolingSystem.Instance.RemoveItem(this.gameObject);
         }
         else {
-            HyperPoolingSystem.Instance.RemoveItem(this.gameObject);
+            Destroy(this.gameObject);
         }
         
     }

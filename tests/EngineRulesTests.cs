@@ -59,13 +59,12 @@ public class EngineRulesTests
 	[Fact]
 	public void WaitForSecondsStartedInStartWaitsItsFullTime()
 	{
-		var fx = new GameObject("FX").AddComponent<killParticles>();
-		fx.TimeToKill = 1;
-		fx.UsePooling = true;
+		var idle = new GameObject("Idle", typeof(Animator)).AddComponent<CharacterIdleController>();
+		idle.TimeMin = idle.TimeMax = 1;
 		EngineHost.Frame(); // Start yields the wait at 1/30 s
 		for (int i = 0; i < 29; i++) EngineHost.Frame();
-		Assert.False(fx == null);
+		Assert.Equal(0, idle.GetComponent<Animator>().GetInteger("IdleState"));
 		EngineHost.Frame(); // 31/30 s: one second has passed
-		Assert.True(fx == null);
+		Assert.Equal(1, idle.GetComponent<Animator>().GetInteger("IdleState"));
 	}
 }

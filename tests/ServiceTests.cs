@@ -57,10 +57,12 @@ public class ServiceTests
 	public void VolumesClampEachClipAndZeroPlaysNothing()
 	{
 		using var game = new TestGame();
-		game.Run("AudioManager SetVolumeLevels 0.5 0.4", "AudioManager PlayClip 4 fx", "AudioManager PlayClip 4 fx 0.2", "AudioManager PlayClip 1 bg");
+		game.Run("AudioManager SetVolumeLevels 0.5 0.4", "AudioManager PlayClip 4 fx", "AudioManager PlayClip 4 fx 0.2");
 		Assert.True(Said("Audio: fxSound plays buy at volume 0.4"));
 		Assert.True(Said("Audio: fxSound plays buy at volume 0.2"));
 		Assert.True(Said("Audio: AudioBGSource1 plays music (loop) at volume 0.5"));
+		game.Run("EventManager Audio_CrossFade 1 0", "wait 0.2");
+		Assert.Equal(0.5f, Source("AudioBGSource2").volume);
 		int lines = EngineHost.Lines.Count;
 		game.Run("AudioManager SetVolumeLevels 0 0", "AudioManager PlayClip 4 fx", "AudioManager PlayClip 1 bg");
 		Assert.DoesNotContain(EngineHost.Lines.Skip(lines), l => l.Contains(" plays "));
@@ -132,6 +134,11 @@ public class ServiceTests
 		game.Run("wait 1.6");
 		Assert.False(screen.gameObject.activeSelf);
 		Assert.False(GameScene.Share.hspanel.activeSelf);
+
+		game.Run("ShareButton ShareImage", "FBManager Logout", "wait 0.2");
+		Assert.Equal("Error: not logged in", screen.ShareScore.text); // the upload failed
+		game.Run("wait 1.6");
+		Assert.False(screen.gameObject.activeSelf);
 
 		GameWebServer.Stop();
 		game.Run("ShareButton ShareImage", "wait 0.2");

@@ -17,6 +17,7 @@ public class ShopTests
 	public void ArmorShopShowsBuysAndCloses()
 	{
 		using var game = new TestGame();
+		EngineHost.CallMethod(Inv, "Start", null, false); // the inventory's Start after the save's load keeps the armor table
 		game.Run("ScreenManager SwitchScreen 1", "wait 0.1", "ShopScripts LoadData");
 		var shop = ShopScripts.Instance;
 		Assert.Equal("500", shop.GoldCount.text);
@@ -72,6 +73,11 @@ public class ShopTests
 		game.Run("PowerUpShop BuyUpgrade 2");
 		Assert.True(GoldModal.Instance.IsOpen);
 		Assert.Equal(0, Inv.CurrentHealthLevel);
+		Inv.Gold = 10000;
+		Inv.MaxHealthLevel = 1;
+		game.Run("PowerUpShop BuyUpgrade 2", "PowerUpShop BuyUpgrade 2");
+		Assert.Equal(1, Inv.CurrentHealthLevel); // health has a cap of its own
+		Inv.Gold = 50;
 
 		game.Run("ScreenManager SwitchScreen 1", "wait 0.1", "ShopScripts LoadData", "ItemTabGroups SetGroup 1", "ItemTabGroups ShowDesc 4");
 		var tabs = ItemTabGroups.Instance;

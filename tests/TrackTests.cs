@@ -131,6 +131,11 @@ public class TrackTests
 		for (int i = 0; i < 4; i++) game.Run("TrackManager CreateSegment", "wait 0.1");
 		Assert.Equal(5, runner.spawnedterrains.Count);
 		Assert.Equal(150, runner.spawnedterrains[4].transform.position.x);
+		TrackPiece piece = runner.spawnedterrains[1].GetComponent<TrackPiece>();
+		Assert.NotEmpty(piece.GetComponentsInChildren<SavedVillager>());
+		game.Run("TrackPiece#2 disable", "wait 0.1");
+		Assert.False(piece.gameObject.activeSelf);
+		Assert.Empty(piece.GetComponentsInChildren<SavedVillager>(true)); // its spawns go with it
 
 		game.Run("GamePlayManager FellInPit", "wait 0.5");
 		Assert.Equal(GamePlayManager.GameState.Done, manager.CurrentState);
@@ -148,6 +153,8 @@ public class TrackTests
 		game.Run("duplicateLogic OnTriggerEnter2D Prisalia", "duplicateLogic OnTriggerEnter2D Prisalia", "wait 0.1");
 		var spawner = TestGame.Get<SpawnManager>();
 		Assert.Equal(new[] { 20f, 40f }, spawner.spawnedterrains.Select(t => t.transform.position.x));
+		for (int i = 0; i < 3; i++) game.Run("SpawnManager CreateSegment duplicateLogic");
+		Assert.Equal(4, spawner.spawnedterrains.Count);
 		Assert.Equal("Distance: " + Mathf.RoundToInt(player.position.x * 0.5f) + "m", spawner.dist.text);
 		game.Run("PitDeath OnTriggerEnter2D Prisalia");
 		Assert.Equal(-2.8f, player.position.y);
@@ -170,6 +177,8 @@ public class TrackTests
 		GameObject fodder = HyperPoolingSystem.Instance.CreateItem("SkeletonWarriorFodder", warrior.transform.position);
 		EngineHost.CallMethod(warrior.GetComponent<GeneralAttackLogic>(), "OnTriggerEnter2D", weapon, true);
 		Assert.False(warrior.GetComponent<BoxCollider2D>().enabled);
+		game.Run("StateChanger sendState GAMEOVER", "StateChanger sendState CONTINUE");
+		Assert.False(warrior.GetComponent<GeneralAttackLogic>().IsActive); // a dying enemy stays down
 		Assert.Contains(EngineHost.Lines, l => l.StartsWith("Audio: fxSound plays bonecrack") || l.StartsWith("Audio: fxSound plays bloodburst"));
 		Assert.True(InUse("coin") >= 1 && InUse("Soul") >= 1);
 		int drops = InUse("coin") + InUse("Soul");
@@ -228,6 +237,8 @@ public class TrackTests
 		Assert.Equal(1, ActiveRunData.Instance.RuneCount);
 		Assert.Equal(1, InUse("HitEffect"));
 		game.Run("wait 1.5");
+		Assert.Equal(0, InUse("HitEffect"));
+		for (int i = 0; i < 3; i++) game.Run("EnemyDefinition HitEffect", "wait 1.5"); // the pool's three, the first one again
 		Assert.Equal(0, InUse("HitEffect"));
 
 		GameScene.Data.hasmultiplier = true;

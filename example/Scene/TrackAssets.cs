@@ -27,7 +27,7 @@ public static partial class Assets
 		cave.GetComponent<Track>().IsUnderground = true;
 		GameObject under = Piece("Underworld01", 110, 30, new[] { 1 }, 2);
 		under.GetComponent<Track>().IsUnderWorld = true;
-		Tracks = new List<GameObject> { Piece("Tutorial", -1, 30, new[] { 1 }, 2), field, cave, under, Piece("BossTrack", -10, 50, new[] { 1, 2 }, 0) };
+		Tracks = new List<GameObject> { Piece("Tutorial", -1, 30, new[] { 1 }, 2), field, cave, under, Piece("BossTrack", -10, 50, new[] { 1, 2 }, 2) };
 		var pooled = new List<GameObject>(Tracks) { Piece("Crypt01", 100, 30, new[] { 1 }, 2) };
 
 		// The enemies of the data file, by ID: the fodder and the boss come from the pool, the set enemies are copied.
@@ -54,13 +54,13 @@ public static partial class Assets
 		pooled[pooled.Count - 1].SetActive(false);
 		Villager();
 		pooled.Add(Item("DarkFire", typeof(BoxCollider2D), typeof(Dracolich)));
-		// Effects last a second; killParticles destroys those with UsePooling and returns the others to the pool.
+		// Effects last a second; killParticles returns those with UsePooling to the pool and destroys the others.
 		foreach (string name in new[] { "MageBallDown", "HitEffect", "FX/fireExp", "FX/deathExplosionBase" })
 		{
 			var kill = (name.StartsWith("FX/") ? Prefab(name, typeof(ParticleSystem), typeof(killParticles)) : Item(name, typeof(ParticleSystem), typeof(killParticles))).GetComponent<killParticles>();
 			kill.TimeToKill = 1;
-			kill.UsePooling = name.StartsWith("FX/");
-			if (!kill.UsePooling) pooled.Add(kill.gameObject);
+			kill.UsePooling = !name.StartsWith("FX/");
+			if (kill.UsePooling) pooled.Add(kill.gameObject);
 		}
 		foreach (GameObject g in pooled) Pool.Add(new HyperPoolingSystem.HPItem { Prefab = g, SpawnCount = 3 });
 
