@@ -417,8 +417,8 @@ public class AudioManager : MonoBehaviour {
         killAllSFX();
 
         if (fadesource) {
-            // The current track fades over a fixed 2 seconds.
-            AudioFadeObject fadeOut = new AudioFadeObject { fadetime = 2, source = CurrentBGTrack };
+            // The current track fades over fadeLength seconds.
+            AudioFadeObject fadeOut = new AudioFadeObject { fadetime = fadeLength, source = CurrentBGTrack };
             StartCoroutine("fadeOut", fadeOut);
         }
         else {

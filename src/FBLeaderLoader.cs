@@ -48,13 +48,14 @@ public class FBLeaderLoader : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Malformed JSON gives an empty array, so the list is simply cleared.
+	/// Malformed JSON, an empty body or a JSON null gives an empty array, so the list is simply
+	/// cleared.
 	/// </summary>
 	LeadersResult[] ProcessList(string txt) {
 		
 		try {
 			LeadersResult[] leadersrows = JsonConvert.DeserializeObject<LeadersResult[]> (txt);
-			return leadersrows;
+			return leadersrows ?? new LeadersResult[0];
 		}
 		catch {
 			LeadersResult[] leadersrows = new LeadersResult[0];

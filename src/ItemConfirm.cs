@@ -16,8 +16,6 @@ public class ItemConfirm : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		pm = this.GetComponent<PlayMakerFSM>();
-		// Read once at Start; if gold changes later, the confirm still shows the remainder from
-		// this old value.
 		GoldCount = PlayMakerGlobals.Instance.Variables.GetFsmInt("GoldCount").Value;
 	}
 	
@@ -47,7 +45,8 @@ public class ItemConfirm : MonoBehaviour {
 		if(!isReal)
 		{
 			// The result may be negative when the player cannot afford the item; it is only shown,
-			// not checked.
+			// not checked. The gold is read now, so a change since Start counts.
+			GoldCount = PlayMakerGlobals.Instance.Variables.GetFsmInt("GoldCount").Value;
 			int Remaing = GoldCount - item.GoldCost;	
 			pm.FsmVariables.GetFsmInt("RemainingGold").Value = Remaing;
 			pm.SendEvent ("UpdateLabel");

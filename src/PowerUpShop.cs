@@ -63,7 +63,7 @@ public class PowerUpShop : MonoBehaviour {
 		newobj.transform.SetParent (Collection);
 		newobj.transform.localScale = new Vector3 (1, 1, 1);
 		// Zero z keeps the button on the canvas plane.
-		newobj.transform.localPosition = new Vector3 (newobj.transform.position.x, newobj.transform.position.y, 0);
+		newobj.transform.localPosition = new Vector3 (newobj.transform.localPosition.x, newobj.transform.localPosition.y, 0);
 		// The first argument is the upgrade id that BuyUpgrade and ProcessUpgrade switch on.
 		newobj.GetComponent<PowerUpBtn> ().Init (1, "Gold", "More frequent gold appears", InventorySystem.Instance.CurrentGoldCost,InventorySystem.Instance.CurrentGoldLevel);
 		newobj.GetComponent<PowerUpBtn> ().SetIcon (GoldIcon);
@@ -72,7 +72,7 @@ public class PowerUpShop : MonoBehaviour {
 		GameObject newobj1 = (GameObject)Instantiate (prefab);
 		newobj1.transform.SetParent (Collection);
 		newobj1.transform.localScale = new Vector3 (1, 1, 1);
-		newobj1.transform.localPosition = new Vector3 (newobj1.transform.position.x, newobj1.transform.position.y, 0);
+		newobj1.transform.localPosition = new Vector3 (newobj1.transform.localPosition.x, newobj1.transform.localPosition.y, 0);
 		newobj1.GetComponent<PowerUpBtn> ().Init (2, "Health", "Adds extra health", InventorySystem.Instance.CurrentHealthCost,InventorySystem.Instance.CurrentHealthLevel);
 		newobj1.GetComponent<PowerUpBtn> ().SetIcon (HeartIcon);
 		objs.Add (newobj1);
@@ -80,7 +80,7 @@ public class PowerUpShop : MonoBehaviour {
 		GameObject newobj2 = (GameObject)Instantiate (prefab);
 		newobj2.transform.SetParent (Collection);
 		newobj2.transform.localScale = new Vector3 (1, 1, 1);
-		newobj2.transform.localPosition = new Vector3 (newobj2.transform.position.x, newobj2.transform.position.y, 0);
+		newobj2.transform.localPosition = new Vector3 (newobj2.transform.localPosition.x, newobj2.transform.localPosition.y, 0);
 		// Special Attacks is stored under the Soul fields.
 		newobj2.GetComponent<PowerUpBtn> ().Init (3, "Special Attacks", "Extends special attack time", InventorySystem.Instance.CurrentSoulCost,InventorySystem.Instance.CurrentSoulLevel);
 		newobj2.GetComponent<PowerUpBtn> ().SetIcon (SpcIcon);
@@ -89,7 +89,7 @@ public class PowerUpShop : MonoBehaviour {
 		GameObject newobj3 = (GameObject)Instantiate (prefab);
 		newobj3.transform.SetParent (Collection);
 		newobj3.transform.localScale = new Vector3 (1, 1, 1);
-		newobj3.transform.localPosition = new Vector3 (newobj3.transform.position.x, newobj3.transform.position.y, 0);
+		newobj3.transform.localPosition = new Vector3 (newobj3.transform.localPosition.x, newobj3.transform.localPosition.y, 0);
 		newobj3.GetComponent<PowerUpBtn> ().Init (4, "Magnet Time", "Extends magnet time",InventorySystem.Instance.CurrentMagnetCost,InventorySystem.Instance.CurrentMagnetLevel);
 		newobj3.GetComponent<PowerUpBtn> ().SetIcon (MagIcon);
 		objs.Add (newobj3);
@@ -97,7 +97,7 @@ public class PowerUpShop : MonoBehaviour {
 		GameObject newobj4 = (GameObject)Instantiate (prefab);
 		newobj4.transform.SetParent (Collection);
 		newobj4.transform.localScale = new Vector3 (1, 1, 1);
-		newobj4.transform.localPosition = new Vector3 (newobj4.transform.position.x, newobj4.transform.position.y, 0);
+		newobj4.transform.localPosition = new Vector3 (newobj4.transform.localPosition.x, newobj4.transform.localPosition.y, 0);
 		// Shield is stored under the God fields.
 		newobj4.GetComponent<PowerUpBtn> ().Init (5, "Shield", "Extends shield time", InventorySystem.Instance.CurrentGodCost,InventorySystem.Instance.CurrentGodLevel);
 		newobj4.GetComponent<PowerUpBtn> ().SetIcon (ShieldIcon);
@@ -106,7 +106,7 @@ public class PowerUpShop : MonoBehaviour {
 		GameObject newobj5 = (GameObject)Instantiate (prefab);
 		newobj5.transform.SetParent (Collection);
 		newobj5.transform.localScale = new Vector3 (1, 1, 1);
-		newobj5.transform.localPosition = new Vector3 (newobj5.transform.position.x, newobj5.transform.position.y, 0);
+		newobj5.transform.localPosition = new Vector3 (newobj5.transform.localPosition.x, newobj5.transform.localPosition.y, 0);
 		newobj5.GetComponent<PowerUpBtn> ().Init (6, "Items", "More frequent items appear",InventorySystem.Instance.CurrentItemCost,InventorySystem.Instance.CurrentItemLevel);
 		newobj5.GetComponent<PowerUpBtn> ().SetIcon (ItemIcon);
 		objs.Add (newobj5);
@@ -114,7 +114,7 @@ public class PowerUpShop : MonoBehaviour {
 		GameObject newobj6 = (GameObject)Instantiate (prefab);
 		newobj6.transform.SetParent (Collection);
 		newobj6.transform.localScale = new Vector3 (1, 1, 1);
-		newobj6.transform.localPosition = new Vector3 (newobj6.transform.position.x, newobj6.transform.position.y, 0);
+		newobj6.transform.localPosition = new Vector3 (newobj6.transform.localPosition.x, newobj6.transform.localPosition.y, 0);
 		newobj6.GetComponent<PowerUpBtn> ().Init (7, "Runes", "More frequent runes appear", InventorySystem.Instance.CurrentRuneCost,InventorySystem.Instance.CurrentRuneLevel);
 		newobj6.GetComponent<PowerUpBtn> ().SetIcon (RuneIcon);
 		objs.Add (newobj6);

@@ -56,7 +56,7 @@ public class SingleItemDisplay : MonoBehaviour
 			{
 				BuyButton.SetActive(true);
 			}
-			else if (item.GoldCost < GoldCount)
+			else if (item.GoldCost <= GoldCount)
 			{
 				BuyButton.SetActive(true);
 			}
