@@ -29,9 +29,9 @@ public static partial class GameScene
 		Built = true;
 	}
 
-	// The parts the jobs add, each in a file of its own: the tracks, enemies and pickups (issue 8);
-	// pause, continue and end-of-run screens and the modals (issue 6); the shops, stats, story book,
-	// settings and item screens (issue 7); tutorial, sharing, leaderboards and video parts (issue 9).
+	// The other parts, each in a file of its own: the tracks, enemies and pickups; pause, continue
+	// and end-of-run screens and the modals; the shops, stats, story book, settings and item
+	// screens; tutorial, sharing, leaderboards and video parts.
 	static partial void BuildTrack();
 	static partial void BuildRunScreens();
 	static partial void BuildShopScreens();

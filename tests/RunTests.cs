@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>A run, pause, continue, the end-of-run screen and quests, through the start's scene (issue 6).</summary>
+/// <summary>A run, pause, continue, the end-of-run screen and quests, through the start's scene.</summary>
 [Collection("engine")]
 public class RunTests
 {

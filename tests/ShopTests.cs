@@ -4,7 +4,8 @@ using Unibill;
 using UnityEngine;
 using Xunit;
 
-// J6 J7 J8 J9 J11 J12 J13 J20 J25 through the start's scene, and the rules they rest on.
+// The shops, gold purchases, daily bonus, stats, story book, settings, item screens and modals
+// through the start's scene, and the rules they rest on.
 [Collection("engine")]
 public class ShopTests
 {
