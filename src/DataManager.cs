@@ -220,7 +220,7 @@ public class DataManager : MonoBehaviour
 		if(ES2.Exists("History.jo") && ES2.Exists("Inventory.jo")) {
 			MyInventory.InitInventory(ES2.Load<Inventory>("Inventory.jo"), false);
 			RunHistory.Instance.InitData(ES2.Load<RunHistory>("History.jo"));
-			StartingData d = (StartingData)Resources.Load("StartingData") as StartingData;
+			StartingData d = (StartingData)Resources.Load("StartingData");
 
 			// This must be assigned before any GetEnemyPoints call.
 			AllStartingData = d;
@@ -375,7 +375,7 @@ public class DataManager : MonoBehaviour
 	IEnumerator SaveNewInit() {
 		EnemyNames = new Dictionary<int, string>();
 		showAch = false;
-		StartingData d = (StartingData)Resources.Load("StartingData") as StartingData;
+		StartingData d = (StartingData)Resources.Load("StartingData");
 		AllStartingData = d;
 		// The inventory has to carry the armor list and an empty PetSets table before
 		// InitInventory sees it.

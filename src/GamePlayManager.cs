@@ -157,7 +157,7 @@ public class GamePlayManager : MonoBehaviour
 		for(int i = 0; i < coincount; i++)
 		{
 			
-			var g = (GameObject) Instantiate(Coins);
+			var g = Instantiate(Coins);
 			
 			g.transform.position = v;
 		}

@@ -130,7 +130,7 @@ public sealed class HyperPoolingSystem : MonoBehaviour {
 
 		for (int i = 0; i< newobj.SpawnCount; i++)
 		{
-			var q = (GameObject)GameObject.Instantiate(newobj.OriginalObject);
+			var q = GameObject.Instantiate(newobj.OriginalObject);
 			q.name = newobj.OriginalObject.name;
 
 			//set heirarchy
@@ -196,7 +196,7 @@ public sealed class HyperPoolingSystem : MonoBehaviour {
 				if(CanGrow == true)
 				{
 					//create it
-					var g= (GameObject)GameObject.Instantiate(pp.OriginalObject);
+					var g= GameObject.Instantiate(pp.OriginalObject);
 					g.name = pp.OriginalObject.name;
 					//heirarchy
 					g.transform.parent = gameObject.transform;

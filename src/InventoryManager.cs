@@ -121,7 +121,7 @@ public class InventoryManager : MonoBehaviour {
 		//now make new items
 		for(int i = 0; i < ItemList.Count; i++)
 		{
-			var g = (GameObject) Instantiate(ItemButtonObject);
+			var g = Instantiate(ItemButtonObject);
 			g.GetComponent<ItemButton>().InitButton(ItemList[i]);
 			// SetParent keeps world scale by default, so the scale is reset to 1 afterwards.
 			g.transform.SetParent(ListObject);

@@ -18,7 +18,7 @@ public class LootDropObject : MonoBehaviour {
 		{
 			LootItem item = LootItems.Instance.ReturnNewItem();
 			
-			if(ren == null)	ren = GetComponent<SpriteRenderer>() as SpriteRenderer;
+			if(ren == null)	ren = GetComponent<SpriteRenderer>();
 			
 			// -1 means every item is owned; the drop hides itself.
 			if(item.ID != -1)

@@ -58,7 +58,7 @@ public class PowerUpShop : MonoBehaviour {
 
 	void CreateItems() {
 	
-		GameObject newobj = (GameObject)Instantiate (prefab);
+		GameObject newobj = Instantiate (prefab);
 		// SetParent keeps the world position by default, so scale and depth are reset afterwards.
 		newobj.transform.SetParent (Collection);
 		newobj.transform.localScale = new Vector3 (1, 1, 1);
@@ -69,7 +69,7 @@ public class PowerUpShop : MonoBehaviour {
 		newobj.GetComponent<PowerUpBtn> ().SetIcon (GoldIcon);
 		objs.Add (newobj);
 
-		GameObject newobj1 = (GameObject)Instantiate (prefab);
+		GameObject newobj1 = Instantiate (prefab);
 		newobj1.transform.SetParent (Collection);
 		newobj1.transform.localScale = new Vector3 (1, 1, 1);
 		newobj1.transform.localPosition = new Vector3 (newobj1.transform.localPosition.x, newobj1.transform.localPosition.y, 0);
@@ -77,7 +77,7 @@ public class PowerUpShop : MonoBehaviour {
 		newobj1.GetComponent<PowerUpBtn> ().SetIcon (HeartIcon);
 		objs.Add (newobj1);
 
-		GameObject newobj2 = (GameObject)Instantiate (prefab);
+		GameObject newobj2 = Instantiate (prefab);
 		newobj2.transform.SetParent (Collection);
 		newobj2.transform.localScale = new Vector3 (1, 1, 1);
 		newobj2.transform.localPosition = new Vector3 (newobj2.transform.localPosition.x, newobj2.transform.localPosition.y, 0);
@@ -86,7 +86,7 @@ public class PowerUpShop : MonoBehaviour {
 		newobj2.GetComponent<PowerUpBtn> ().SetIcon (SpcIcon);
 		objs.Add (newobj2);
 
-		GameObject newobj3 = (GameObject)Instantiate (prefab);
+		GameObject newobj3 = Instantiate (prefab);
 		newobj3.transform.SetParent (Collection);
 		newobj3.transform.localScale = new Vector3 (1, 1, 1);
 		newobj3.transform.localPosition = new Vector3 (newobj3.transform.localPosition.x, newobj3.transform.localPosition.y, 0);
@@ -94,7 +94,7 @@ public class PowerUpShop : MonoBehaviour {
 		newobj3.GetComponent<PowerUpBtn> ().SetIcon (MagIcon);
 		objs.Add (newobj3);
 
-		GameObject newobj4 = (GameObject)Instantiate (prefab);
+		GameObject newobj4 = Instantiate (prefab);
 		newobj4.transform.SetParent (Collection);
 		newobj4.transform.localScale = new Vector3 (1, 1, 1);
 		newobj4.transform.localPosition = new Vector3 (newobj4.transform.localPosition.x, newobj4.transform.localPosition.y, 0);
@@ -103,7 +103,7 @@ public class PowerUpShop : MonoBehaviour {
 		newobj4.GetComponent<PowerUpBtn> ().SetIcon (ShieldIcon);
 		objs.Add (newobj4);
 
-		GameObject newobj5 = (GameObject)Instantiate (prefab);
+		GameObject newobj5 = Instantiate (prefab);
 		newobj5.transform.SetParent (Collection);
 		newobj5.transform.localScale = new Vector3 (1, 1, 1);
 		newobj5.transform.localPosition = new Vector3 (newobj5.transform.localPosition.x, newobj5.transform.localPosition.y, 0);
@@ -111,7 +111,7 @@ public class PowerUpShop : MonoBehaviour {
 		newobj5.GetComponent<PowerUpBtn> ().SetIcon (ItemIcon);
 		objs.Add (newobj5);
 
-		GameObject newobj6 = (GameObject)Instantiate (prefab);
+		GameObject newobj6 = Instantiate (prefab);
 		newobj6.transform.SetParent (Collection);
 		newobj6.transform.localScale = new Vector3 (1, 1, 1);
 		newobj6.transform.localPosition = new Vector3 (newobj6.transform.localPosition.x, newobj6.transform.localPosition.y, 0);
@@ -218,19 +218,19 @@ public class PowerUpShop : MonoBehaviour {
 			// Example: cost 100 with factor 1.5 gives 150. Cost 101 gives 151.5, which becomes 152
 			// because RoundToInt rounds halves to the even number.
 			curcostflo = (float)curcost * InventorySystem.Instance.CostGoldInc;
-			newcost = (int)(Mathf.RoundToInt(curcostflo));
+			newcost = Mathf.RoundToInt(curcostflo);
 			// The level rises before curval is read, so the button receives the new level.
 			InventorySystem.Instance.CurrentGoldLevel += 1;
-			curval = (int)InventorySystem.Instance.CurrentGoldLevel;
+			curval = InventorySystem.Instance.CurrentGoldLevel;
 			InventorySystem.Instance.CurrentGoldCost = newcost;
 
 						break;
 				case 2:
 			curcost = InventorySystem.Instance.CurrentHealthCost;
 			curcostflo = (float)curcost * InventorySystem.Instance.CostHealthInc;
-			newcost = (int)(Mathf.RoundToInt(curcostflo));
+			newcost = Mathf.RoundToInt(curcostflo);
 			InventorySystem.Instance.CurrentHealthLevel += 1;
-			curval = (int)InventorySystem.Instance.CurrentHealthLevel;
+			curval = InventorySystem.Instance.CurrentHealthLevel;
 			InventorySystem.Instance.CurrentHealthCost = newcost;
                 // Hearts are rebuilt immediately so the new health level shows at once.
                 HealthContainer.Instance.InitHearts();
@@ -238,41 +238,41 @@ public class PowerUpShop : MonoBehaviour {
 				case 3:
 			curcost = InventorySystem.Instance.CurrentSoulCost;
 			curcostflo = (float)curcost * InventorySystem.Instance.CostSoulInc;
-			newcost = (int)(Mathf.RoundToInt(curcostflo));
+			newcost = Mathf.RoundToInt(curcostflo);
 			InventorySystem.Instance.CurrentSoulLevel += 1;
-			curval = (int)InventorySystem.Instance.CurrentSoulLevel;
+			curval = InventorySystem.Instance.CurrentSoulLevel;
 			InventorySystem.Instance.CurrentSoulCost = newcost;
 						break;
 				case 4:
 			curcost = InventorySystem.Instance.CurrentMagnetCost;
 			curcostflo = (float)curcost * InventorySystem.Instance.CostMagnetInc;
-			newcost = (int)(Mathf.RoundToInt (curcostflo));
+			newcost = Mathf.RoundToInt (curcostflo);
 			InventorySystem.Instance.CurrentMagnetLevel += 1;
-			curval = (int)InventorySystem.Instance.CurrentMagnetLevel;
+			curval = InventorySystem.Instance.CurrentMagnetLevel;
 			InventorySystem.Instance.CurrentMagnetCost = newcost;
 						break;
 				case 5:
 			curcost = InventorySystem.Instance.CurrentGodCost;
 			curcostflo = (float)curcost * InventorySystem.Instance.CostGodInc;
-			newcost = (int)(Mathf.RoundToInt (curcostflo));
+			newcost = Mathf.RoundToInt (curcostflo);
 			InventorySystem.Instance.CurrentGodLevel += 1;
-			curval = (int)InventorySystem.Instance.CurrentGodLevel;
+			curval = InventorySystem.Instance.CurrentGodLevel;
 			InventorySystem.Instance.CurrentGodCost = newcost;
 						break;
 				case 6:
 			curcost = InventorySystem.Instance.CurrentItemCost;
 			curcostflo = (float)curcost * InventorySystem.Instance.CostItemInc;
-			newcost = (int)(Mathf.RoundToInt (curcostflo));
+			newcost = Mathf.RoundToInt (curcostflo);
 			InventorySystem.Instance.CurrentItemLevel +=  1;
-			curval = (int)InventorySystem.Instance.CurrentItemLevel;
+			curval = InventorySystem.Instance.CurrentItemLevel;
 			InventorySystem.Instance.CurrentItemCost = newcost;
 						break;
 				case 7:
 			curcost = InventorySystem.Instance.CurrentRuneCost;
 			curcostflo = (float)curcost * InventorySystem.Instance.CostRuneInc;
-			newcost = (int)(Mathf.RoundToInt (curcostflo));
+			newcost = Mathf.RoundToInt (curcostflo);
 			InventorySystem.Instance.CurrentRuneLevel += 1;
-			curval = (int)InventorySystem.Instance.CurrentRuneLevel;
+			curval = InventorySystem.Instance.CurrentRuneLevel;
 			InventorySystem.Instance.CurrentRuneCost = newcost;
 						break;
 				default:

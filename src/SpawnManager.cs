@@ -89,7 +89,7 @@ public class SpawnManager : MonoBehaviour
 			float pos = (currentcount*objWidth) ;				// Set spawning position
 			Vector3 temp =  currentObject.transform.position;		// Start from the current terrain's position
 			temp.x += pos;
-            GameObject obj = Instantiate(terrains[rand]) as GameObject;			// Instantiate a prefab
+            GameObject obj = Instantiate(terrains[rand]);			// Instantiate a prefab
             obj.transform.position = temp;                                      // Set your prefab's position
             obj.name = terrains[rand].name;                                     // set name of prefab so that it does not carry the clone suffix
             obj.SetActive(true);

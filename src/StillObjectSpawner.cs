@@ -29,7 +29,7 @@ public class StillObjectSpawner : MonoBehaviour {
         }
         else
         {
-            GameObject g = GameObject.Instantiate(SpawnObject) as GameObject;
+            GameObject g = GameObject.Instantiate(SpawnObject);
             g.transform.position = this.transform.position;
             // Only the instantiated copy is parented here, so it moves and is destroyed with the
             // spawner; the pooled item is left unparented.

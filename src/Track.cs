@@ -54,24 +54,24 @@ public class Track : MonoBehaviour
 	{
 		if(BrimetroTrack == null)
 		{
-			Transform t = transform.FindChild("track")as Transform;
+			Transform t = transform.FindChild("track");
 		}
 		if(ID!=0 && ID >= -1){
 			if(SpawnPoints == null)//flying spawn locs
 			{
-				Transform t = transform.FindChild("SpawnPoints")as Transform;
+				Transform t = transform.FindChild("SpawnPoints");
 			}
 			if(Objects == null)
 			{
-				Transform t = transform.FindChild("Objects")as Transform;
+				Transform t = transform.FindChild("Objects");
 			}
 			if(Currency == null)
 			{
-				Transform t = transform.FindChild("Currency")as Transform;
+				Transform t = transform.FindChild("Currency");
 			}
 			if(Coins == null)
 			{
-				Transform t = transform.FindChild("Coins")as Transform;
+				Transform t = transform.FindChild("Coins");
 			}
 		}
 		Brimetro2D_Path f = BrimetroTrack.GetComponent<Brimetro2D_Path>();

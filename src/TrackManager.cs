@@ -77,7 +77,7 @@ public class TrackManager : MonoBehaviour {
         {
             starterindex = Random.Range(0, templist1.Count);
         }
-        GameObject StarterTrack = GameObject.Instantiate(templist1[starterindex].SetObject) as GameObject;
+        GameObject StarterTrack = GameObject.Instantiate(templist1[starterindex].SetObject);
         StarterTrack.transform.position = Vector3.zero;
 
         // Waits one frame so the new piece's OnEnable and Start have run before it becomes
@@ -117,7 +117,7 @@ public class TrackManager : MonoBehaviour {
             int rdmTrack = Random.Range(0, current.CompatibleTracks.Count);
             List<SetDefinition> templist2 = Collections[0].Pieces.FindAll(x => x.Level == current.CompatibleTracks[rdmTrack]);
             int rdm = Random.Range(0, templist2.Count);
-            GameObject templvl = GameObject.Instantiate(templist2[rdm].SetObject) as GameObject;
+            GameObject templvl = GameObject.Instantiate(templist2[rdm].SetObject);
 
             // Pieces are placed end to end along x; for example, current at x=20 with TrackLength
             // 15 puts the new piece at x=35.
@@ -181,7 +181,7 @@ public class TrackManager : MonoBehaviour {
         // empty match makes the indexing throw.
         List<EnemyObject> tempenemies = Collections[0].EnemyList.FindAll(x => x.Difficulty <= CurrentDifficulty);
         int rdm = Random.Range(0, tempenemies.Count);
-        GameObject g = GameObject.Instantiate(tempenemies[rdm].Enemy) as GameObject;
+        GameObject g = GameObject.Instantiate(tempenemies[rdm].Enemy);
         g.transform.position = pos;
         g.transform.parent = parent;
     }

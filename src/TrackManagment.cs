@@ -126,7 +126,7 @@ public class TrackManagment : MonoBehaviour
 		}
 		//use track enemy list and randomly spawn
 		Vector3 pos = new Vector3(EnemySpawnPoint.position.x, EnemySpawnPoint.position.y, 0.05f);
-		GameObject g = (GameObject)GameObject.Instantiate(FodderEnemy);
+		GameObject g = GameObject.Instantiate(FodderEnemy);
 		g.transform.position = pos;
 		g.transform.parent = EnemyCollection;
 		CurrentEnemies.Add(g);
@@ -173,7 +173,7 @@ public class TrackManagment : MonoBehaviour
 				GameObject g = HyperPoolingSystem.Instance.CreateItem(AllTrackSets[CurrentSet].Enemies[rdm].name,pos);
 				CurrentEnemies.Add(g);
 			}else{
-				GameObject g = (GameObject)GameObject.Instantiate(AllTrackSets[CurrentSet].Enemies[rdm]);
+				GameObject g = GameObject.Instantiate(AllTrackSets[CurrentSet].Enemies[rdm]);
 				g.transform.position = pos;
 				g.transform.parent = EnemyCollection;
 				CurrentEnemies.Add(g);
@@ -521,7 +521,7 @@ public class TrackManagment : MonoBehaviour
 			if(usepool){
 				ps.InstantiateAPS(AllTrackSets[CurrentSet].Enemies[rdm2].name,pos, new Quaternion(), spawns[rdm].gameObject);
 			}else{
-				GameObject g = (GameObject)GameObject.Instantiate(AllTrackSets[CurrentSet].Enemies[rdm2]);
+				GameObject g = GameObject.Instantiate(AllTrackSets[CurrentSet].Enemies[rdm2]);
 				g.transform.position = pos;
 				g.transform.parent = spawns[rdm];
 			}

@@ -192,7 +192,7 @@ public class endgamescripts : MonoBehaviour {
 
             for (int x = 0; x < ActiveRunData.Instance.LootIDs.Count; x++)
             {
-                GameObject award = (GameObject)Instantiate(LootAwardObject);
+                GameObject award = Instantiate(LootAwardObject);
                 award.transform.SetParent(AwardContainer);
                 award.transform.localScale = new Vector3(1, 1, 1);
                 award.transform.localPosition = Vector3.zero;
@@ -208,7 +208,7 @@ public class endgamescripts : MonoBehaviour {
             LootTitle.SetActive(true);
             Prisalia.SetActive(false);
 
-            GameObject villager = (GameObject)Instantiate(VillagerObject);
+            GameObject villager = Instantiate(VillagerObject);
             villager.transform.SetParent(AwardContainer);
             villager.transform.localScale = new Vector3(1, 1, 1);
             villager.transform.localPosition = Vector3.zero;

@@ -33,8 +33,8 @@ public class settingsCheck : MonoBehaviour {
         notify.isOn = OptionsManager.Instance.AllowNotifications;
         // The music toggle is on for any volume above zero, so a low but nonzero volume still
         // counts as on.
-        music.isOn = ((float)OptionsManager.Instance.BGVolume > 0) ? true : false;
-        sfx.isOn = ((float)OptionsManager.Instance.FXVolume > 0) ? true : false;
+        music.isOn = (OptionsManager.Instance.BGVolume > 0) ? true : false;
+        sfx.isOn = (OptionsManager.Instance.FXVolume > 0) ? true : false;
     }
 
     public void Logout() {
