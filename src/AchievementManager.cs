@@ -49,8 +49,7 @@ public class AchievementManager : MonoBehaviour
         { return false; } 
         if (MyAchievements.Length > 0)
         {
-            bool tempresult = didinit ? MyAchievements[CurrentAch].CheckCondition() : false;
-            return tempresult;
+            return didinit ? MyAchievements[CurrentAch].CheckCondition() : false;
         }
         return false;
     }

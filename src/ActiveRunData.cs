@@ -93,7 +93,6 @@ public class ActiveRunData : MonoBehaviour {
 	#region FBVARS
 	string _fbname = string.Empty;
 	string _fburl = string.Empty;
-	static Facebook.FacebookDelegate vc;
 	#endregion
 
 

@@ -298,8 +298,7 @@ public class DataManager : MonoBehaviour
 				if (t == 0) {
 					CanGetBonus = true;
 				} else {
-					System.DateTime x = System.DateTime.Now;
-					TimeSpan s = new TimeSpan(x.Ticks - t);
+					TimeSpan s = new TimeSpan(System.DateTime.Now.Ticks - t);
 					// Days counts only whole days, so the bonus returns 24 hours after it was
 					// claimed. For example, 23h59m gives 0 days, so the bonus is not available
 					// yet.

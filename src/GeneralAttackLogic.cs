@@ -36,8 +36,6 @@ public class GeneralAttackLogic : MonoBehaviour {
 	public string[] Attacks;
 	
 	public bool UseRandomAttack;
-	
-	static Dictionary<string, int> mn;
 
     void Update()
     {

@@ -71,10 +71,8 @@ public class HealthContainer : MonoBehaviour {
 		//Do the rest
 		for(int i = 0; i < All.Count; i++)
 		{
-			var q = i + 1;
-			
 			//See if we should be on
-			if(q <= c)
+			if(i + 1 <= c)
 			{    
 				All[i].sprite = Heart;
 				All[i].color = new Color(1f,1f,1f,1f);

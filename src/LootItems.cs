@@ -122,8 +122,7 @@ public class LootItems : MonoBehaviour {
 		
 		foreach(LootItem item in ItemList.Values)
 		{
-			LootItem item2 = item.Save();
-			l.Items.Add(item2);
+			l.Items.Add(item.Save());
 		}
 		
 		return l;

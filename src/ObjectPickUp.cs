@@ -30,7 +30,7 @@ public class ObjectPickUp : MonoBehaviour
 		public void MagnetItem (string s)
 		{
 			// The new item is created at this position before this object is removed.
-			GameObject ob = HyperPoolingSystem.Instance.CreateItem(s,transform.position);
+			HyperPoolingSystem.Instance.CreateItem(s,transform.position);
 				killobject ();
 		}
 }

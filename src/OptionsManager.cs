@@ -64,8 +64,7 @@ public class OptionsManager : MonoBehaviour
 
 		public Options ReturnOptions ()
 		{
-				Options tmp = new Options (Instance);
-				return tmp;
+				return new Options (Instance);
 		}
 		
 		public void setmute ()

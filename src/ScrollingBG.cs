@@ -42,8 +42,7 @@ public class ScrollingBG : MonoBehaviour {
             while (pause) { yield return null; }
 
             float f = t / timetomove;
-            float x = Mathf.Lerp(StartPos.position.x,EndPos.position.x, f);
-            cpos.x = x;
+            cpos.x = Mathf.Lerp(StartPos.position.x,EndPos.position.x, f);
             cam.position = cpos;
             // Time only advances while unpaused, so a pause lengthens the pan.
             t += Time.deltaTime;

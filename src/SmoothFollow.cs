@@ -73,8 +73,7 @@ public class SmoothFollow : MonoBehaviour
 		}
 		catch (System.Exception ex)
 		{
-			System.Exception gameException = ex;
-			Debug.LogWarning("target null " + gameException.Message);
+			Debug.LogWarning("target null " + ex.Message);
 		}
 
 		yield return null;

@@ -72,8 +72,7 @@ public class SpawnManager : MonoBehaviour
 		// StartingTerrain is destroyed on the first removal and skipped afterwards.
 		while(spawnedterrains.Count > count)                          //  While more terrains than count are spawned, Destroy the first one so that every time terrains doesn't keep on increasing
 		{
-			GameObject tempTerrain = spawnedterrains[0];
-			Destroy(tempTerrain);
+			Destroy(spawnedterrains[0]);
 			if (StartingTerrain != null)
 				Destroy (StartingTerrain);
 			spawnedterrains.RemoveAt (0);

@@ -24,8 +24,7 @@ public class StillObjectSpawner : MonoBehaviour {
         }
         if(IsPooled)
         {
-            GameObject g = HyperPoolingSystem.Instance.CreateItem(SpawnName, this.transform.position);
-            _g = g;
+            _g = HyperPoolingSystem.Instance.CreateItem(SpawnName, this.transform.position);
         }
         else
         {

@@ -343,9 +343,8 @@ public class Track : MonoBehaviour
 				if( IsUnderWorld && ID == 110){
 					ItemName = "ScaredVillager";
 				}else{
-					int rdm = rchance;
 					int r = Random.Range(0,101);
-					if(r <= rdm && !IsUnderWorld)
+					if(r <= rchance && !IsUnderWorld)
 					{
 						
 						// With six runes already held, no rune spawns; the rune button is enabled

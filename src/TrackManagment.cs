@@ -445,7 +445,7 @@ public class TrackManagment : MonoBehaviour
 		CurrentTrack = null;
 		bossSpawned = false;
 		bossDefeated = false;
-		GameObject g2 = HyperPoolingSystem.Instance.CreateItem("Crypt01",new Vector3(pos,0,0));
+		HyperPoolingSystem.Instance.CreateItem("Crypt01",new Vector3(pos,0,0));
 		DataManager.Instance.ResumePortal();//so we can come back
 	}
 

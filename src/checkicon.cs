@@ -20,10 +20,8 @@ public class checkicon : MonoBehaviour {
 
 	void OnEnable()
 	{
-        bool isAndroid = false;
-
         // The flag is forced to true, so only AndroidIcon is ever assigned.
-        isAndroid = true;
+        bool isAndroid = true;
 
         if( isAndroid ) {
             this.gameObject.GetComponent<UnityEngine.UI.Image>().sprite = this.AndroidIcon; 
