@@ -290,11 +290,11 @@ public class AudioManager : MonoBehaviour {
         if (this.BackgroundMaxVolume != 0) {
             // The object for the non-current track goes to fadeIn, which starts clip id there. The
             // current track goes to fadeOut.
-            AudioFadeObject fadeOut = new AudioFadeObject { source = (CurrentBGTrack == BGTracks.source1) ? BGTracks.source2 : BGTracks.source1, id = id, fadetime = time };
-            AudioFadeObject fadeIn = new AudioFadeObject { source = (CurrentBGTrack == BGTracks.source1) ? BGTracks.source1 : BGTracks.source2, id = id, fadetime = time };
+            AudioFadeObject fadeIn = new AudioFadeObject { source = (CurrentBGTrack == BGTracks.source1) ? BGTracks.source2 : BGTracks.source1, id = id, fadetime = time };
+            AudioFadeObject fadeOut = new AudioFadeObject { source = (CurrentBGTrack == BGTracks.source1) ? BGTracks.source1 : BGTracks.source2, id = id, fadetime = time };
 
-            StartCoroutine("fadeIn", fadeOut);
-            StartCoroutine("fadeOut", fadeIn);
+            StartCoroutine("fadeIn", fadeIn);
+            StartCoroutine("fadeOut", fadeOut);
         }
 
 

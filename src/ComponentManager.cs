@@ -69,8 +69,8 @@ public class ComponentManager : MonoBehaviour {
             // FindGameObjectsWithTag throws UnityException when the tag is not defined in the
             // project.
             try {
-                GameObject[] see = GameObject.FindGameObjectsWithTag("Analytics");
-                foreach (GameObject o in see) {
+                GameObject[] analyticsObjects = GameObject.FindGameObjectsWithTag("Analytics");
+                foreach (GameObject o in analyticsObjects) {
                     Destroy(o);
                 }
             }

@@ -1055,21 +1055,21 @@ public class DataManager : MonoBehaviour
 		if (!this.showAch) {
 			StartCoroutine ("SetACH");
 		}
-		var showArmor = true;
+		var showAd = true;
 		// The bonus panel appears at most once per fresh install, from the fifth finished run, and
 		// only while the daily bonus is available.
 		if (firstrun) {
 			if (CanGetBonus) {
 				if (CurrentRunCount >= 5) {
 					BonusPanel.SetActive (true);
-					showArmor = false;
+					showAd = false;
 					firstrun = false;
 				}
 			}
 		}
 		// An ad plays every ShowAdAt (9) runs unless a purchase was made. It is skipped on the run
 		// that shows the bonus panel. The run count resets only when an ad is shown.
-		if (CurrentRunCount >= ShowAdAt && !Purchased && showArmor) {
+		if (CurrentRunCount >= ShowAdAt && !Purchased && showAd) {
 			this.CurrentRunCount = 0;
 			StartCoroutine ("showad");
 		}

@@ -104,29 +104,29 @@ public sealed class HyperPoolingSystem : MonoBehaviour {
 
 	}
 
-	void createitems(HyperPoolingSystem.HPItem g)
+	void createitems(HyperPoolingSystem.HPItem item)
 	{
 		//get the directory
-		var transarr = gameObject.transform.FindChild("HyperCollections");
+		var collections = gameObject.transform.FindChild("HyperCollections");
 
 		//make a new list object
 		var newobj = new HyperPoolingSystem.HyperPoolList();
 
 		//set defaults
 
-		newobj.OriginalObject = g.Prefab;
+		newobj.OriginalObject = item.Prefab;
 
 		//spawncount 0 = use default.
-		newobj.SpawnCount = g.SpawnCount == 0 ? DefaultSpawnCount : g.SpawnCount;
+		newobj.SpawnCount = item.SpawnCount == 0 ? DefaultSpawnCount : item.SpawnCount;
 		newobj.InUse = new List<GameObject>();
 		newobj.Available = new List<GameObject>();
 		
 
 		//create the folder object
-		var goldersystem = new GameObject();
-		goldersystem.name = newobj.OriginalObject.name;
-		goldersystem.transform.parent = transarr;
-		goldersystem.transform.localPosition = Vector3.zero;
+		var folder = new GameObject();
+		folder.name = newobj.OriginalObject.name;
+		folder.transform.parent = collections;
+		folder.transform.localPosition = Vector3.zero;
 
 		for (int i = 0; i< newobj.SpawnCount; i++)
 		{
@@ -134,7 +134,7 @@ public sealed class HyperPoolingSystem : MonoBehaviour {
 			q.name = newobj.OriginalObject.name;
 
 			//set heirarchy
-			q.transform.parent = goldersystem.transform;
+			q.transform.parent = folder.transform;
 
 			//turn it off
 			q.SetActive(false);
@@ -175,19 +175,19 @@ public sealed class HyperPoolingSystem : MonoBehaviour {
 		}
 		if(MasterList.ContainsKey(name))
 		{
-			var pp = (HyperPoolingSystem.HyperPoolList)MasterList[name];
+			var poolList = (HyperPoolingSystem.HyperPoolList)MasterList[name];
 
-			if(pp.Available.Count > 0)
+			if(poolList.Available.Count > 0)
 			{
 				// Takes the first free object; its position is set before activation so OnEnable
 				// sees the new spot.
-				var g = pp.Available[0];
-				pp.InUse.Add(g);
-				pp.Available.Remove(g);
+				var g = poolList.Available[0];
+				poolList.InUse.Add(g);
+				poolList.Available.Remove(g);
 				g.transform.position = placement;
 				g.SetActive(true);
 				
-				MasterList[name] = pp;
+				MasterList[name] = poolList;
 				return g;
 			}
 			else
@@ -196,8 +196,8 @@ public sealed class HyperPoolingSystem : MonoBehaviour {
 				if(CanGrow == true)
 				{
 					//create it
-					var g= GameObject.Instantiate(pp.OriginalObject);
-					g.name = pp.OriginalObject.name;
+					var g= GameObject.Instantiate(poolList.OriginalObject);
+					g.name = poolList.OriginalObject.name;
 					//heirarchy
 					g.transform.parent = gameObject.transform;
 					
@@ -207,10 +207,10 @@ public sealed class HyperPoolingSystem : MonoBehaviour {
 					g.SetActive(true);
 					
 					//add to use list
-					pp.InUse.Add(g);
+					poolList.InUse.Add(g);
 					
 					//store change
-					MasterList[name] = pp;
+					MasterList[name] = poolList;
 					
 					return g;
 				}
@@ -239,21 +239,21 @@ public sealed class HyperPoolingSystem : MonoBehaviour {
 			//find the list
 			if(MasterList.ContainsKey(g.name))
 			{
-				var newlist = (HyperPoolingSystem.HyperPoolList)MasterList[g.name];
+				var poolList = (HyperPoolingSystem.HyperPoolList)MasterList[g.name];
 
 				//find the item in the lsit
-				int val = newlist.InUse.FindIndex(x => x == g);
+				int index = poolList.InUse.FindIndex(x => x == g);
 
-				if(val >= 0)
+				if(index >= 0)
 				{
 					//deactivate
 					g.SetActive(false);
 
 					//remove from in use
-					newlist.InUse.Remove(g);
+					poolList.InUse.Remove(g);
 					
 					//add to available
-					newlist.Available.Add(g);
+					poolList.Available.Add(g);
 		
 				}
 
@@ -279,17 +279,17 @@ public sealed class HyperPoolingSystem : MonoBehaviour {
 			//find the list
 			if(MasterList.ContainsKey(pname))
 			{
-				var newlist = (HyperPoolingSystem.HyperPoolList)MasterList[pname];
+				var poolList = (HyperPoolingSystem.HyperPoolList)MasterList[pname];
 
 
 				//remove all InUse items
 				//turn off both lists
-				if(newlist.InUse.Count > 0)
+				if(poolList.InUse.Count > 0)
 				{
 					// Iterates backwards because entries are removed inside the loop.
-					for(int i = newlist.InUse.Count - 1; i >= 0; i--)
+					for(int i = poolList.InUse.Count - 1; i >= 0; i--)
 					{
-						var g = newlist.InUse[i];
+						var g = poolList.InUse[i];
 
 						// Destroyed objects stay in InUse and are never returned to the free list.
 						if(g != null)
@@ -299,10 +299,10 @@ public sealed class HyperPoolingSystem : MonoBehaviour {
 							g.SetActive(false);
 							
 							//remove from in use
-							newlist.InUse.Remove(g);
+							poolList.InUse.Remove(g);
 							
 							//add to available
-							newlist.Available.Add(g);
+							poolList.Available.Add(g);
 							
 						
 							
@@ -313,9 +313,9 @@ public sealed class HyperPoolingSystem : MonoBehaviour {
 
                 //turn everything off
 				//deactivate everything in available list
-				for (int i = 0;i< newlist.Available.Count;i++)
+				for (int i = 0;i< poolList.Available.Count;i++)
 				{
-					var g = newlist.Available[i];
+					var g = poolList.Available[i];
 					g.SetActive(false);
 
 				}

@@ -65,10 +65,10 @@ public class ItemTabGroups : MonoBehaviour {
 	/// <summary>
 	/// 0 is characters, 1 is upgrades, 2 is gold. Any other value leaves every group hidden.
 	/// </summary>
-	public void SetGroup(int ii)
+	public void SetGroup(int group)
 	{	
 		DisableAll();
-		switch(ii)
+		switch(group)
 		{
 		case 0:
 			for(int x = 0; x < CharGroup.Count; x++)
@@ -234,8 +234,8 @@ public class ItemTabGroups : MonoBehaviour {
 		int Cost = 0;
 		float Calc = 0;
 		int FinalCost = 0;
-		// This is the gold read before any change; line 946 subtracts from it, so it must not be
-		// re-read after the switch.
+		// This is the gold read before any change; the charge after the switch subtracts from it, so
+		// it must not be re-read after the switch.
 		int CurrentGold =  InventorySystem.Instance.Gold;
 		
 		switch(i)

@@ -67,11 +67,11 @@ public class LootItems : MonoBehaviour {
 				{
 					LootItem	item = new LootItem();
 
-					string[] ids = ItemInfo(id);
+					string[] info = ItemInfo(id);
 
 					item.ID = id;
-					item.Name = ids[0];
-					item.Description = ids[1];
+					item.Name = info[0];
+					item.Description = info[1];
 					item.sprite = Items[y];
 					item.spritename = ItemNames[x];
 					item.Owned = false;					
@@ -139,8 +139,8 @@ public class LootItems : MonoBehaviour {
 		{
 			// The int overload of Range excludes the max, so any index from 0 to Count-1 can be
 			// chosen.
-			int item = UnityEngine.Random.Range(0,FoundItems.Count);
-			return FoundItems[item];
+			int index = UnityEngine.Random.Range(0,FoundItems.Count);
+			return FoundItems[index];
 		}
 		
 		LootItem nullrandom = new LootItem();

@@ -383,8 +383,8 @@ public class Track : MonoBehaviour
 		{
 			for(int i = 0; i < t.childCount; i++)
 			{
-				int chance = Random.Range(0,101);
-				if(chance <= 50)
+				int roll = Random.Range(0,101);
+				if(roll <= 50)
 				{
 					int rdm = Random.Range(0,Traps.Count);
 					// Underground pieces always use stalagmites and ignore the trap list.

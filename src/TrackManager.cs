@@ -71,13 +71,13 @@ public class TrackManager : MonoBehaviour {
     {
         // The starter piece is chosen from level-one pieces of the current difficulty. This throws
         // if no piece matches.
-        List<SetDefinition> templist1 = Collections[0].Pieces.FindAll(x => x.Level == TrackDefinitions.TrackLevel.one && x.Difficulty == CurrentDifficulty);
+        List<SetDefinition> starterPieces = Collections[0].Pieces.FindAll(x => x.Level == TrackDefinitions.TrackLevel.one && x.Difficulty == CurrentDifficulty);
         int starterindex = 0;
-        if (templist1.Count > 1)
+        if (starterPieces.Count > 1)
         {
-            starterindex = Random.Range(0, templist1.Count);
+            starterindex = Random.Range(0, starterPieces.Count);
         }
-        GameObject StarterTrack = GameObject.Instantiate(templist1[starterindex].SetObject);
+        GameObject StarterTrack = GameObject.Instantiate(starterPieces[starterindex].SetObject);
         StarterTrack.transform.position = Vector3.zero;
 
         // Waits one frame so the new piece's OnEnable and Start have run before it becomes
@@ -115,18 +115,18 @@ public class TrackManager : MonoBehaviour {
             // fills from its EndLevel in Start. An empty list or a level with no pieces makes the
             // indexing throw.
             int rdmTrack = Random.Range(0, current.CompatibleTracks.Count);
-            List<SetDefinition> templist2 = Collections[0].Pieces.FindAll(x => x.Level == current.CompatibleTracks[rdmTrack]);
-            int rdm = Random.Range(0, templist2.Count);
-            GameObject templvl = GameObject.Instantiate(templist2[rdm].SetObject);
+            List<SetDefinition> nextPieces = Collections[0].Pieces.FindAll(x => x.Level == current.CompatibleTracks[rdmTrack]);
+            int rdm = Random.Range(0, nextPieces.Count);
+            GameObject newPiece = GameObject.Instantiate(nextPieces[rdm].SetObject);
 
             // Pieces are placed end to end along x; for example, current at x=20 with TrackLength
             // 15 puts the new piece at x=35.
             newspawn = current.gameObject.transform.position.x + current.TrackLength;
-            templvl.transform.position = new Vector3(newspawn, 0, 0);
+            newPiece.transform.position = new Vector3(newspawn, 0, 0);
 
-            spawnedterrains.Add(templvl);
+            spawnedterrains.Add(newPiece);
 
-            current = templvl.GetComponent<TrackPiece>();
+            current = newPiece.GetComponent<TrackPiece>();
         }
 
         if (spawnedterrains.Count > 5)
@@ -150,10 +150,10 @@ public class TrackManager : MonoBehaviour {
 
         // Any leftover objects tagged "Pieces" are destroyed too, and the tracking list is started
         // fresh.
-        GameObject[] g2 = GameObject.FindGameObjectsWithTag("Pieces");
-        foreach (GameObject g3 in g2)
+        GameObject[] leftoverPieces = GameObject.FindGameObjectsWithTag("Pieces");
+        foreach (GameObject piece in leftoverPieces)
         {
-            GameObject.Destroy(g3);
+            GameObject.Destroy(piece);
             spawnedterrains = new List<GameObject>();
         }
     }

@@ -38,7 +38,7 @@ public class TrackManagment : MonoBehaviour
 
 	public static TrackManagment Instance;
 	private bool firstSpawn = true;
-	private bool firstSpawn2 = true;
+	private bool firstFodderSpawn = true;
 	private List<PoolingSystem.PoolingItems> pi = new List<PoolingSystem.PoolingItems>();
 	private List<GameObject> CurrentEnemies = new List<GameObject>();
 	private List<GameObject> PastEnemies = new List<GameObject>();
@@ -131,9 +131,9 @@ public class TrackManagment : MonoBehaviour
 		g.transform.parent = EnemyCollection;
 		CurrentEnemies.Add(g);
 		DataManager.EnemySpawn(g.GetComponent<EnemyDefinition>().ID);
-		if(firstSpawn2){
+		if(firstFodderSpawn){
 			yield return null;
-			firstSpawn2 = false;
+			firstFodderSpawn = false;
 		}
 		StartCoroutine("RunFodderSpawn");
 	}

@@ -186,7 +186,7 @@ public class TrackPiece : MonoBehaviour {
 
             List<Transform> tempSpawnPoints = new List<Transform>();
 
-            float f1 = 0;
+            float exactSpawns = 0;
 
             int currentDiffculty = 1;
 
@@ -195,16 +195,16 @@ public class TrackPiece : MonoBehaviour {
                 case 1:
                     // Since currentDiffculty is fixed at 1, a quarter of the points are used,
                     // rounded: 6 points give RoundToInt(1.5) = 2 enemies.
-                    f1 = (float)SpawnPoints.transform.childCount * 0.25f;
-                    maxEnemySpawns = Mathf.RoundToInt(f1);
+                    exactSpawns = (float)SpawnPoints.transform.childCount * 0.25f;
+                    maxEnemySpawns = Mathf.RoundToInt(exactSpawns);
                     break;
                 case 2:
-                    f1 = (float)SpawnPoints.transform.childCount * 0.5f;
-                    maxEnemySpawns = Mathf.RoundToInt(f1);
+                    exactSpawns = (float)SpawnPoints.transform.childCount * 0.5f;
+                    maxEnemySpawns = Mathf.RoundToInt(exactSpawns);
                     break;
                 case 3:
-                    f1 = (float)SpawnPoints.transform.childCount * 0.85f;
-                    maxEnemySpawns = Mathf.RoundToInt(f1);
+                    exactSpawns = (float)SpawnPoints.transform.childCount * 0.85f;
+                    maxEnemySpawns = Mathf.RoundToInt(exactSpawns);
                     break;
             }
 

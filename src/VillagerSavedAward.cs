@@ -26,28 +26,28 @@ public class VillagerSavedAward : MonoBehaviour {
     /// </summary>
     public void Init(int id)
     {
-        StringBuilder t1 = new StringBuilder();
-        StringBuilder d1 = new StringBuilder();
+        StringBuilder titleText = new StringBuilder();
+        StringBuilder descText = new StringBuilder();
 
-        t1.Append("Villager");
+        titleText.Append("Villager");
 
         if (id > 1)
         {
-            t1.Append("s");
+            titleText.Append("s");
         }
 
-        t1.Append(" Saved");
+        titleText.Append(" Saved");
 
-        d1.Append("You saved ");
-        d1.Append(id.ToString());
-        d1.Append(" Villager");
+        descText.Append("You saved ");
+        descText.Append(id.ToString());
+        descText.Append(" Villager");
         if (id > 1)
         {
-            d1.Append("s");
+            descText.Append("s");
         }
 
-        this.Desc.text = d1.ToString();
-        this.Title.text = t1.ToString();
+        this.Desc.text = descText.ToString();
+        this.Title.text = titleText.ToString();
         // Picks a random head each time; VillagerHeads must not be empty.
         this.Icon.sprite = VillagerHeads[Random.Range(0, VillagerHeads.Count)];
     }
