@@ -140,44 +140,44 @@ public class Achievements
                     // Each call adds the current run's totals, so it must run once per run or
                     // progress is counted twice. An unlisted negative value adds nothing and
                     // returns false.
-                    case -1: // attack
+                    case (int)ConditionType.Attack:
                         CurrentCount += ActiveRunData.Instance.AttacksPressed;
                         // Progress is clamped at the target: 80 plus a run of 30 against 100
                         // stores 100 and passes.
                         conditionMet = CurrentCount >= ConditionAmount;
                         CurrentCount = (conditionMet) ? ConditionAmount : CurrentCount;
                         break;
-                    case -2: // distance
+                    case (int)ConditionType.Distance:
                         CurrentCount += ActiveRunData.Instance.Distance;
                         conditionMet = CurrentCount >= ConditionAmount;
                         CurrentCount = (conditionMet) ? ConditionAmount : CurrentCount;
                         break;
-                    case -3: // duration
+                    case (int)ConditionType.Duration:
                         CurrentCount += ActiveRunData.Instance.Duration;
                         conditionMet = CurrentCount >= ConditionAmount;
                         CurrentCount = (conditionMet) ? ConditionAmount : CurrentCount;
                         break;
-                    case -4: // hit
+                    case (int)ConditionType.Hit:
                         CurrentCount += ActiveRunData.Instance.HitsRecieved;
                         conditionMet = CurrentCount >= ConditionAmount;
                         CurrentCount = (conditionMet) ? ConditionAmount : CurrentCount;
                         break;
-                    case -5: // jump
+                    case (int)ConditionType.Jump:
                         CurrentCount += ActiveRunData.Instance.JumpsPressed;
                         conditionMet = CurrentCount >= ConditionAmount;
                         CurrentCount = (conditionMet) ? ConditionAmount : CurrentCount;
                         break;
-                    case -6: // souls
+                    case (int)ConditionType.Souls:
                         CurrentCount += ActiveRunData.Instance.SoulsCollected;
                         conditionMet = CurrentCount >= ConditionAmount;
                         CurrentCount = (conditionMet) ? ConditionAmount : CurrentCount;
                         break;
-                    case -7: // villagers
+                    case (int)ConditionType.Villagers:
                         CurrentCount += ActiveRunData.Instance.VillagersSaved;
                         conditionMet = CurrentCount >= ConditionAmount;
                         CurrentCount = (conditionMet) ? ConditionAmount : CurrentCount;
                         break;
-                    case -8: // score
+                    case (int)ConditionType.Score:
                         CurrentCount += ActiveRunData.Instance.Score;
                         conditionMet = CurrentCount >= ConditionAmount;
                         CurrentCount = (conditionMet) ? ConditionAmount : CurrentCount;
